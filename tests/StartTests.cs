@@ -1,0 +1,29 @@
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void FreshStartGoesFromLogoThroughLoadingToTheMainMenuWithTheBundledTable()
+    {
+        using (Play lPlay = new Play())
+        {
+            lPlay.Do("wait 1");
+            Assert.Equal(-1, lPlay.Host.Panel);
+            Assert.NotNull(Play.Active("Loading"));
+
+            lPlay.Do("wait 5");
+            Assert.Equal(0, lPlay.Host.Panel);
+            Assert.Null(Play.Active("Loading"));
+            Assert.Contains("Music plays MainMenu (loop)", lPlay.Log);
+
+            GameStage lStage = GameInfo.Instance().Stage;
+            Assert.Equal(GameData.SEASON_NUMBER * GameData.STAGE_NUMBER, lStage.StageDataAy.Length);
+            Assert.True(lStage.StageDataAy[0].IsOpen);
+            for (int i = 1; i < lStage.StageDataAy.Length; i++) { Assert.False(lStage.StageDataAy[i].IsOpen); }
+            Assert.Equal(3, lStage.DataValue);
+            Assert.Equal(0, lStage.DecodeValue(lStage.BuyPoint));
+            Assert.False(File.Exists(Path.Combine(lPlay.Data, "StageInfo")));
+        }
+    }
+}

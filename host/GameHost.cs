@@ -80,15 +80,18 @@ namespace Host
             GameObject lObj = Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && Named(pO, pName) && Find<UIButton>(pO) != null
                 && (pParent == null || Ancestors(pO).Any(pA => Named(pA, pParent))));
             if (lObj == null) { return new List<string> { "no active button " + pName }; }
-            Find<UIButton>(lObj).Press();
-            Engine.Frame();
+            Engine.Frame(Find<UIButton>(lObj).Press);
             return new List<string>();
         }
 
-        /// <summary>A mouse event at screen pixels, with the one-finger touch it stands for.</summary>
+        /// <summary>
+        /// A mouse event at screen pixels, with the one-finger touch it stands for: the frame it is
+        /// delivered in and the next, where the scripts that keep OnGUI's event read it.
+        /// </summary>
         public void Pointer(EventType pType, float pX, float pY)
         {
             Input.SetPointer(pType, pX, pY);
+            Engine.Frame();
             Engine.Frame();
         }
 
@@ -97,9 +100,14 @@ namespace Host
         {
             GameObject lA = Collidable(pA), lB = Collidable(pB, lA);
             if (lA == null || lB == null) { return new List<string> { "nothing active to hit: " + (lA == null ? pA : pB) }; }
-            Engine.Contact(lA, lB);
-            Engine.Frame();
-            return new List<string> { "hit " + lA.name + " / " + lB.name };
+            return Hit(lA, lB);
+        }
+
+        /// <summary>The contact of two given objects, delivered in the next frame.</summary>
+        public List<string> Hit(GameObject pA, GameObject pB)
+        {
+            Engine.Frame(() => Engine.Contact(pA, pB));
+            return new List<string> { "hit " + pA.name + " / " + pB.name };
         }
 
         public void Key(string pKey)

@@ -32,9 +32,14 @@ public sealed class Play : IDisposable
     {
         List<string> lOut = new List<string>();
         foreach (string lCommand in pCommands) { lOut.AddRange(Host.Run(lCommand)); }
-        Log.AddRange(lOut);
-        Assert.DoesNotContain(lOut, pLine => pLine.Contains("Exception"));
+        Keep(lOut);
         return lOut;
+    }
+
+    private void Keep(List<string> pOut)
+    {
+        Log.AddRange(pOut);
+        Assert.DoesNotContain(pOut, pLine => pLine.Contains("Exception"));
     }
 
     /// <summary>From the start to the main menu.</summary>
@@ -43,6 +48,54 @@ public sealed class Play : IDisposable
         Do("wait 6");
         Assert.Equal(0, Host.Panel);
         return this;
+    }
+
+    /// <summary>Play, the prologue, then season select.</summary>
+    public Play ToSeasonSelect()
+    {
+        ToMainMenu().Do("press btn_play", "wait 6.5");
+        Assert.Equal(2, Host.Panel);
+        return this;
+    }
+
+    /// <summary>Season select, Next pSeason times, then a tap on the season picture.</summary>
+    public Play ToStageSelect(int pSeason)
+    {
+        ToSeasonSelect();
+        for (int i = 0; i < pSeason; i++) { Do("press SS_next"); }
+        Do("touch 480 320", "release 480 320", "wait 0.1");
+        Assert.Equal(3, Host.Panel);
+        return this;
+    }
+
+    /// <summary>Picks stage pStage (0-9) of pSeason twice and waits for the stage to load.</summary>
+    public Play StartStage(int pSeason, int pStage)
+    {
+        ToStageSelect(pSeason);
+        string lButton = "press StageSelect_WM_" + (pStage + 1);
+        Do(lButton, lButton, "wait 8");
+        return this;
+    }
+
+    /// <summary>
+    /// Plays the stage on screen to its end as a careful player would: every rock that is thrown
+    /// is bounced into a monster that is still alive, or else into a wall.
+    /// </summary>
+    public void ClearStage(float pSeconds = 180f)
+    {
+        for (float lTime = 0; lTime < pSeconds && Host.Panel == 4; lTime += 0.2f)
+        {
+            GameObject lRock = Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0);
+            GameObject lMonster = Tagged("Monster").FirstOrDefault(pM => GameHost.Find<Monster>(pM).GetStatus() != GameData.ActStatus.DEATH);
+            if (lRock != null) { Keep(Host.Hit(lRock, lMonster ?? Tagged("Wall").First())); }
+            else { Do("wait 0.2"); }
+        }
+    }
+
+    /// <summary>The active objects with that tag.</summary>
+    public static IEnumerable<GameObject> Tagged(string pTag)
+    {
+        return Engine.SceneObjects().Where(pO => pO.activeInHierarchy && pO.tag == pTag).ToList();
     }
 
     /// <summary>The first active object called pName (or its clone), or null.</summary>

@@ -300,8 +300,12 @@ namespace UnityEngine
             return !pBehaviour.destroyed && pBehaviour.enabled && pBehaviour.gameObject.activeInHierarchy;
         }
 
-        /// <summary>One frame: Starts, Updates, coroutines, animations, OnGUI, then the frame's destroys.</summary>
-        public static void Frame()
+        /// <summary>
+        /// One frame: Starts, then pDelivery (the host's press or contact, as the UI manager and the
+        /// physics hand them over before the Updates), Updates, coroutines, animations, OnGUI, then
+        /// the frame's destroys.
+        /// </summary>
+        public static void Frame(Action pDelivery = null)
         {
             Time.frameCount++;
             Time.deltaTime = Step * Time.timeScale;
@@ -314,6 +318,11 @@ namespace UnityEngine
                     lBehaviour.started = true;
                     Call(lBehaviour, "Start", null);
                 }
+            }
+            if (pDelivery != null)
+            {
+                try { pDelivery(); }
+                catch (Exception lEx) { Log(lEx.GetType().Name + ": " + lEx.Message + Environment.NewLine + lEx.StackTrace); }
             }
             foreach (MonoBehaviour lBehaviour in FBehaviours.ToArray())
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// The watering and harvest games, played on the challenge panel: from the mode select as

@@ -20,14 +20,33 @@ namespace Host
         {
             // A fresh start in this process: the player's state and the scripts' statics anew.
             Engine.Reset();
-            foreach (Type lType in typeof(GameManager).Assembly.GetTypes())
-            {
-                if (lType.Namespace == null && !lType.ContainsGenericParameters && lType.TypeInitializer != null) { lType.TypeInitializer.Invoke(null, null); }
-            }
+            RestoreStatics();
             Application.platform = pPlatform;
             Application.persistentDataPath = pDataDir;
             System.IO.Directory.CreateDirectory(pDataDir);
             Root = Scene.Build();
+        }
+
+        private static Dictionary<FieldInfo, object> FStatics;
+
+        /// <summary>
+        /// The scripts' static fields (singletons, tables) as a fresh process has them: kept from the
+        /// first start in this process and put back at each later one, arrays as copies.
+        /// </summary>
+        private static void RestoreStatics()
+        {
+            bool lFirst = FStatics == null;
+            if (lFirst) { FStatics = new Dictionary<FieldInfo, object>(); }
+            foreach (Type lType in typeof(GameManager).Assembly.GetTypes().Where(pT => pT.Namespace == null && !pT.ContainsGenericParameters))
+            {
+                foreach (FieldInfo lField in lType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (lField.IsLiteral || lField.IsInitOnly) { continue; }
+                    if (lFirst) { FStatics[lField] = lField.GetValue(null); }
+                    object lValue = FStatics[lField];
+                    lField.SetValue(null, lValue is Array ? ((Array)lValue).Clone() : lValue);
+                }
+            }
         }
 
         public bool Quit { get { return Engine.quitRequested; } }

@@ -65,6 +65,8 @@ public class Line : MonoBehaviour
 		Vector3 lStart = new Vector3(pX, pY, GameData.GAME_Z);
 		Vector3 lEnd = new Vector3(pX2, pY2, GameData.GAME_Z);
 		transform.position = new Vector3((pX + pX2) / 2f, (pY + pY2) / 2f, GameData.GAME_Z);
+		//碰撞盒沿著軌跡方向
+		transform.rotation = Quaternion.Euler(0f, 0f, (float)(System.Math.Atan2(pY2 - pY, pX2 - pX) * 180.0 / System.Math.PI));
 		FBC.size = new Vector3(pLength, 0.1f, 1f);
 		FLine.SetPosition(0, lStart);
 		FLine.SetPosition(1, lEnd);

@@ -34,6 +34,13 @@ public class StageTests
         return null;
     }
 
+    /// <summary>The next rock thrown lands on the first crop.</summary>
+    private static void HitCrop(Play pPlay)
+    {
+        WaitForRock(pPlay);
+        pPlay.Do("hit Rock Crop", "wait 0.1");
+    }
+
     /// <summary>Stage select, then the stage's first level through rules and the new-monster notice.</summary>
     private static Play FirstLevel()
     {
@@ -172,13 +179,6 @@ public class StageTests
         }
     }
 
-    /// <summary>Throws the next rock onto the first crop, as many times as asked.</summary>
-    private static void HitCrop(Play pPlay)
-    {
-        WaitForRock(pPlay);
-        pPlay.Do("hit Rock Crop", "wait 0.1");
-    }
-
     [Fact]
     public void Job11_ResultScreenButtonsAfterAWinAndAfterALoss()
     {
@@ -267,7 +267,7 @@ public class StageTests
             lPlay.Do("wait 0.6");
             lPlay.Host.Hit(WaitForRock(lPlay), lCrop);
             Assert.Equal(1, Life[lKind]);
-            lPlay.Do("wait 0.1");
+            lPlay.Do("wait 0.1"); // reports what the contacts logged
         }
     }
 

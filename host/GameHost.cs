@@ -16,14 +16,29 @@ namespace Host
     {
         public readonly GameObject Root;
 
+        /// <summary>The scripts' static fields as they stood before the first game ran.</summary>
+        private static Dictionary<FieldInfo, object> FStatics;
+
+        private static object Copy(object pValue) { Array lArray = pValue as Array; return lArray == null ? pValue : lArray.Clone(); }
+
         public GameHost(RuntimePlatform pPlatform, string pDataDir)
         {
-            // A fresh start in this process: the player's state and the scripts' statics anew.
+            // A fresh start in this process: the player's state and the scripts' statics anew. A
+            // type initializer runs once only, so the statics are put back to their first values.
             Engine.Reset();
-            foreach (Type lType in typeof(GameManager).Assembly.GetTypes())
+            if (FStatics == null)
             {
-                if (lType.Namespace == null && !lType.ContainsGenericParameters && lType.TypeInitializer != null) { lType.TypeInitializer.Invoke(null, null); }
+                FStatics = new Dictionary<FieldInfo, object>();
+                foreach (Type lType in typeof(GameManager).Assembly.GetTypes())
+                {
+                    if (lType.Namespace != null || lType.ContainsGenericParameters) { continue; }
+                    foreach (FieldInfo lField in lType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!lField.IsLiteral && !lField.IsInitOnly) { FStatics[lField] = Copy(lField.GetValue(null)); }
+                    }
+                }
             }
+            foreach (KeyValuePair<FieldInfo, object> lStatic in FStatics) { lStatic.Key.SetValue(null, Copy(lStatic.Value)); }
             Application.platform = pPlatform;
             Application.persistentDataPath = pDataDir;
             System.IO.Directory.CreateDirectory(pDataDir);

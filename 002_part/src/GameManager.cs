@@ -929,7 +929,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            if(GameInfo.Instance().Stage.BuyPoint + GameData.BuyPointAy[pNum] > 999)
+            if(GameInfo.Instance().Stage.DecodeValue(GameInfo.Instance().Stage.BuyPoint) + GameData.BuyPointAy[pNum] > 999)
             {
                 EtceteraFacade.ShowMessageBox("FruitHeroes",FBuyMaxPointString[GameInfo.Instance().Language]);
             }

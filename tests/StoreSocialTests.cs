@@ -35,4 +35,31 @@ public class StoreSocialTests
             Assert.Equal(6, lPlay.Host.Panel);
         }
     }
+
+    [Theory]
+    [InlineData(RuntimePlatform.IPhonePlayer, true)]
+    [InlineData(RuntimePlatform.Android, true)]
+    [InlineData(RuntimePlatform.IPhonePlayer, false)]
+    public void AchievementsScoresAndWallPostsFollowThePlatformAndTheFacebookLogin(RuntimePlatform pPlatform, bool pLogin)
+    {
+        using (Play lPlay = new Play(pPlatform))
+        {
+            lPlay.ToMainMenu().Do(pLogin ? "press btn_FB" : "wait 0");
+            lPlay.StartStage(0, 0).Do("press btn_skip", "press btn_yes");
+            lPlay.ClearStage();
+            Assert.Equal(7, lPlay.Host.Panel);
+            // On iPhone: the first kind of monster killed, and Facebook linked when logged in.
+            string[] lUnlocked = pPlatform != RuntimePlatform.IPhonePlayer ? new string[0] : pLogin ? new[] { "1204032", "1203842" } : new[] { "1204032" };
+            Assert.Equal(lUnlocked.Select(pId => "Social: achievement " + pId), lPlay.Log.Where(pLine => pLine.StartsWith("Social: achievement")));
+            Assert.Equal(pLogin, lPlay.Log.Any(pLine => pLine.StartsWith("Facebook: wall post") && pLine.Contains(" 1 ")));
+
+            // A watering challenge with one crop watered: a best of 100 for its leaderboard.
+            lPlay.Do("press btn_home", "wait 8", "press SS_return", "press btn_challenge", "press btn_watering", "wait 8", "press btn_skip", "wait 1.2");
+            Vector3 lCrop = Play.Active("HarvestCrop").transform.position, lCamera = Camera.main.transform.position;
+            float lUnit = Screen.height / 2f / Camera.main.orthographicSize;
+            string lAt = (int)(480 + (lCrop.x - lCamera.x) * lUnit) + " " + (int)(320 + (lCrop.y - lCamera.y) * lUnit);
+            lPlay.Do("touch " + lAt, "release " + lAt, "wait 30");
+            Assert.Contains("Social: score 100 to 889457", lPlay.Log);
+        }
+    }
 }

@@ -92,12 +92,12 @@ public class GameData
 		{ new Vector3(-6.0f, -3.0f, GAME_Z), new Vector3(6.0f, -3.0f, GAME_Z), new Vector3(-6.0f, -2.2f, GAME_Z), new Vector3(6.0f, -2.2f, GAME_Z), new Vector3(-6.0f, -1.4f, GAME_Z), new Vector3(6.0f, -1.4f, GAME_Z) },
 		{ new Vector3(-6.0f, -3.0f, GAME_Z), new Vector3(6.0f, -3.0f, GAME_Z), new Vector3(-6.0f, -2.2f, GAME_Z), new Vector3(6.0f, -2.2f, GAME_Z), new Vector3(-6.0f, -1.4f, GAME_Z), new Vector3(6.0f, -1.4f, GAME_Z) } };
 
-	//地面生物站定座標 [種類, 位置]
+	//地面生物站定座標 [種類, 位置] (Android 畫面寬到 x ±4.45)
 	public static Vector3[,] MonsterEndPosAy = new Vector3[,] {
-		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.9f, -2.2f, GAME_Z), new Vector3(3.9f, -2.2f, GAME_Z), new Vector3(-4.5f, -1.4f, GAME_Z), new Vector3(4.5f, -1.4f, GAME_Z) },
-		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.9f, -2.2f, GAME_Z), new Vector3(3.9f, -2.2f, GAME_Z), new Vector3(-4.5f, -1.4f, GAME_Z), new Vector3(4.5f, -1.4f, GAME_Z) },
-		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.9f, -2.2f, GAME_Z), new Vector3(3.9f, -2.2f, GAME_Z), new Vector3(-4.5f, -1.4f, GAME_Z), new Vector3(4.5f, -1.4f, GAME_Z) },
-		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.9f, -2.2f, GAME_Z), new Vector3(3.9f, -2.2f, GAME_Z), new Vector3(-4.5f, -1.4f, GAME_Z), new Vector3(4.5f, -1.4f, GAME_Z) } };
+		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.75f, -2.2f, GAME_Z), new Vector3(3.75f, -2.2f, GAME_Z), new Vector3(-4.2f, -1.4f, GAME_Z), new Vector3(4.2f, -1.4f, GAME_Z) },
+		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.75f, -2.2f, GAME_Z), new Vector3(3.75f, -2.2f, GAME_Z), new Vector3(-4.2f, -1.4f, GAME_Z), new Vector3(4.2f, -1.4f, GAME_Z) },
+		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.75f, -2.2f, GAME_Z), new Vector3(3.75f, -2.2f, GAME_Z), new Vector3(-4.2f, -1.4f, GAME_Z), new Vector3(4.2f, -1.4f, GAME_Z) },
+		{ new Vector3(-3.3f, -3.0f, GAME_Z), new Vector3(3.3f, -3.0f, GAME_Z), new Vector3(-3.75f, -2.2f, GAME_Z), new Vector3(3.75f, -2.2f, GAME_Z), new Vector3(-4.2f, -1.4f, GAME_Z), new Vector3(4.2f, -1.4f, GAME_Z) } };
 
 	//BOSS出發座標 [季節, 位置]
 	public static Vector3[,] BossStrPosAy = new Vector3[,] {

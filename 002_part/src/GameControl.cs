@@ -1971,6 +1971,7 @@ public class GameControl : MonoBehaviour
             FFarmLife -= (FGameLifeAy[pKind] - pLife);
             if(pLife > FGameLifeAy[pKind])
             {
+                FGameLifeAy[pKind] = pLife;
                 return;
             }
             

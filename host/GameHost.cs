@@ -80,7 +80,7 @@ namespace Host
             GameObject lObj = Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && Named(pO, pName) && Find<UIButton>(pO) != null
                 && (pParent == null || Ancestors(pO).Any(pA => Named(pA, pParent))));
             if (lObj == null) { return new List<string> { "no active button " + pName }; }
-            Engine.Frame(Find<UIButton>(lObj).Press);
+            Engine.Frame(null, Find<UIButton>(lObj).Press);
             return new List<string>();
         }
 

@@ -301,11 +301,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Starts, then pDelivery (the host's press or contact, as the UI manager and the
-        /// physics hand them over before the Updates), Updates, coroutines, animations, OnGUI, then
-        /// the frame's destroys.
+        /// One frame: Starts, then pDelivery (the host's contact, as the physics hands it over before
+        /// the Updates), Updates, pLateDelivery (the host's press, as the UI manager hands it over
+        /// after the game's Updates: a time scale it sets shows from the next frame), coroutines,
+        /// animations, OnGUI, then the frame's destroys.
         /// </summary>
-        public static void Frame(Action pDelivery = null)
+        public static void Frame(Action pDelivery = null, Action pLateDelivery = null)
         {
             Time.frameCount++;
             Time.deltaTime = Step * Time.timeScale;
@@ -327,6 +328,11 @@ namespace UnityEngine
             foreach (MonoBehaviour lBehaviour in FBehaviours.ToArray())
             {
                 if (Runs(lBehaviour) && lBehaviour.started) { Call(lBehaviour, "Update", null); }
+            }
+            if (pLateDelivery != null)
+            {
+                try { pLateDelivery(); }
+                catch (Exception lEx) { Log(lEx.GetType().Name + ": " + lEx.Message + Environment.NewLine + lEx.StackTrace); }
             }
             foreach (Routine lRoutine in FRoutines.ToArray())
             {

@@ -18,17 +18,33 @@ namespace Host
 
         public GameHost(RuntimePlatform pPlatform, string pDataDir)
         {
-            // A fresh start in this process: the player's state and the scripts' statics anew.
+            // A fresh start in this process: the player's state and the scripts' statics anew. A type
+            // initializer runs only once a process, so the statics are put back to the values they
+            // had before the first start (singletons null, tables as declared).
             Engine.Reset();
-            foreach (Type lType in typeof(GameManager).Assembly.GetTypes())
+            if (FFresh == null)
             {
-                if (lType.Namespace == null && !lType.ContainsGenericParameters && lType.TypeInitializer != null) { lType.TypeInitializer.Invoke(null, null); }
+                FFresh = new Dictionary<FieldInfo, object>();
+                foreach (Type lType in typeof(GameManager).Assembly.GetTypes())
+                {
+                    if (lType.Namespace != null || lType.ContainsGenericParameters) { continue; }
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(lType.TypeHandle);
+                    foreach (FieldInfo lField in lType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!lField.IsLiteral && !lField.IsInitOnly) { FFresh[lField] = Copy(lField.GetValue(null)); }
+                    }
+                }
             }
+            foreach (KeyValuePair<FieldInfo, object> lFresh in FFresh) { lFresh.Key.SetValue(null, Copy(lFresh.Value)); }
             Application.platform = pPlatform;
             Application.persistentDataPath = pDataDir;
             System.IO.Directory.CreateDirectory(pDataDir);
             Root = Scene.Build();
         }
+
+        private static Dictionary<FieldInfo, object> FFresh;
+
+        private static object Copy(object pValue) { return pValue is Array ? ((Array)pValue).Clone() : pValue; }
 
         public bool Quit { get { return Engine.quitRequested; } }
 

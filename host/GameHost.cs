@@ -139,7 +139,7 @@ namespace Host
             Engine.Frame();
         }
 
-        /// <summary>The active objects under pName, or the panels, with their sprite frames.</summary>
+        /// <summary>The active objects under pName, or the panels, with their sprite frames and x scales (the bars).</summary>
         public List<string> Show(string pName = null)
         {
             List<string> lLines = new List<string>();
@@ -167,6 +167,7 @@ namespace Host
             PackedSprite lSprite = Find<PackedSprite>(pObj);
             if (lSprite != null) { lLine += " frame " + lSprite.Frame + (lSprite.Hidden ? " hidden" : string.Empty); }
             if (pObj.collider != null) { lLine += " at " + pObj.transform.position; }
+            if (pObj.transform.localScale.x != 1f) { lLine += " scale " + pObj.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture); }
             pLines.Add(lLine);
             foreach (Transform lChild in pObj.transform)
             {

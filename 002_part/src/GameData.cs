@@ -75,9 +75,9 @@ public class GameData
 		new MonsterData(2, 1, 250, 2.0f, 1.0f),
 		new MonsterData(2, 2, 300, 2.0f, 1.0f) };
 
-	//各季BOSS
+	//各季BOSS (季節1的跳躍要3秒落地，SkillTime 要比它長才會回跳)
 	public static MonsterData[] BossDataAy = new MonsterData[] {
-		new MonsterData(10, 2, 300, 3.0f, 2.0f),
+		new MonsterData(10, 2, 300, 3.0f, 4.0f),
 		new MonsterData(10, 2, 350, 3.0f, 2.0f),
 		new MonsterData(10, 2, 400, 3.0f, 2.0f),
 		new MonsterData(10, 3, 450, 3.0f, 2.0f),

@@ -18,7 +18,9 @@ namespace Host
 
         public GameHost(RuntimePlatform pPlatform, string pDataDir)
         {
-            // A fresh start in this process: the player's state and the scripts' statics anew.
+            // A fresh start in this process: the player's state and the scripts' statics anew. A type
+            // initializer runs only once a process, so the statics are put back to the values they
+            // had before the first start (singletons null, tables as declared).
             Engine.Reset();
             RestoreStatics();
             Application.platform = pPlatform;
@@ -99,7 +101,7 @@ namespace Host
             GameObject lObj = Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && Named(pO, pName) && Find<UIButton>(pO) != null
                 && (pParent == null || Ancestors(pO).Any(pA => Named(pA, pParent))));
             if (lObj == null) { return new List<string> { "no active button " + pName }; }
-            Engine.Frame(Find<UIButton>(lObj).Press);
+            Engine.Frame(null, Find<UIButton>(lObj).Press);
             return new List<string>();
         }
 
@@ -142,7 +144,7 @@ namespace Host
             Engine.Frame();
         }
 
-        /// <summary>The active objects under pName, or the panels, with their sprite frames.</summary>
+        /// <summary>The active objects under pName, or the panels, with their sprite frames and x scales (the bars).</summary>
         public List<string> Show(string pName = null)
         {
             List<string> lLines = new List<string>();
@@ -170,6 +172,7 @@ namespace Host
             PackedSprite lSprite = Find<PackedSprite>(pObj);
             if (lSprite != null) { lLine += " frame " + lSprite.Frame + (lSprite.Hidden ? " hidden" : string.Empty); }
             if (pObj.collider != null) { lLine += " at " + pObj.transform.position; }
+            if (pObj.transform.localScale.x != 1f) { lLine += " scale " + pObj.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture); }
             pLines.Add(lLine);
             foreach (Transform lChild in pObj.transform)
             {

@@ -96,19 +96,20 @@ public class SaveTests
     }
 
     [Fact]
-    public void AStarIsSavedAtItsThresholdButOnlyShownAboveIt()
+    public void AStarNeedsAScoreAboveItsThresholdWhenSavedCountedAndShown()
     {
         using (Play lPlay = new Play())
         {
             GameStage lStage = GameInfo.Instance().Stage;
             lStage.SaveStageData(0, 0, lStage.StageDataAy[0].StartAy[1], 30);
-            Assert.Equal(2, lStage.StageInfoAy[0].StarNum);
+            Assert.Equal(1, lStage.StageInfoAy[0].StarNum);
             GameInfo.Instance().Save(0);
+            Assert.Equal(1, GameInfo.Instance().GetSeasonStar(0));
 
             using (Play lAgain = new Play(pData: lPlay.Data))
             {
                 lAgain.ToStageSelect(0);
-                Assert.Equal(2, GameInfo.Instance().Stage.StageInfoAy[0].StarNum);
+                Assert.Equal(1, GameInfo.Instance().Stage.StageInfoAy[0].StarNum);
                 Assert.Equal(1, GameInfo.Instance().GetSeasonStar(0));
                 Assert.Equal(1, StarsShown(1));
             }

@@ -151,10 +151,11 @@ public class GameStage {
         }
         if(pScore > StageDataAy[j].MaxScore) {
             StageDataAy[j].MaxScore = pScore;
-            // Stars equal the number of StartAy thresholds the new best score meets, and they are
-            // recalculated only when MaxScore improves.
+            // Stars equal the number of StartAy thresholds the new best score beats, as the result
+            // screen and the stage select count them, and they are recalculated only when MaxScore
+            // improves.
             for(int k = 0; k < StageDataAy[j].StartAy.Length; ++k) {
-                if(pScore >= StageDataAy[j].StartAy[k]) {
+                if(pScore > StageDataAy[j].StartAy[k]) {
                     ++i;
                 }
             }

@@ -33,6 +33,12 @@ public class StoreSocialTests
 
             lPlay.Do("press btn_return");
             Assert.Equal(6, lPlay.Host.Panel);
+
+            // Home from the invest screen, then a stage won: what was paid for is still there.
+            lPlay.Do("press btn_home", "wait 8", "touch 480 320", "release 480 320", "wait 0.1", "press StageSelect_WM_1", "press StageSelect_WM_1", "wait 8", "press btn_skip", "press btn_yes");
+            lPlay.ClearStage();
+            Assert.Equal(7, lPlay.Host.Panel);
+            Assert.Equal(950, lStage.DecodeValue(lStage.BuyPoint));
         }
     }
 

@@ -868,6 +868,7 @@ public class GameManager : MonoBehaviour
                         pNum = 999;
                     }
                     GameInfo.Instance().Stage.BuyPoint = GameInfo.Instance().Stage.EncodeValue(pNum);
+                    GameInfo.Instance().SetGameBuyPoints(GameInfo.Instance().Stage.BuyPoint);
                     if(FStageInvestUI)
                     {
                         // The invest panel is told the pack size, not the clamped total, and only
@@ -894,6 +895,7 @@ public class GameManager : MonoBehaviour
                         pNum = 999;
                     }
                     GameInfo.Instance().Stage.BuyPoint = GameInfo.Instance().Stage.EncodeValue(pNum);
+                    GameInfo.Instance().SetGameBuyPoints(GameInfo.Instance().Stage.BuyPoint);
                     if(FStageInvestUI)
                     {
                         FStageInvestUI.GetComponent<StageInvest>().ReSetPoint(GameData.BuyPointAy[i]);

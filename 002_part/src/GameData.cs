@@ -141,7 +141,7 @@ public class GameData
 	//隱藏關卡: 開啟所需星星數 (A, B)
 	public static int[] HIDESTAGE_OPENNUMAY = new int[] { 10, 20 };
 	//隱藏關卡: 達到此分數時加送點數 [季節*2 + A/B]
-	public static int[] HIDESTAGE_ADDSCORE = new int[] { 1000, 1200, 1100, 1300, 1200, 1400, 1300, 1500, 1400, 1600 };
+	public static int[] HIDESTAGE_ADDSCORE = new int[] { 2600, 2600, 2650, 2650, 2700, 2700, 2750, 2750, 2800, 2800 };
 	//隱藏關卡加送的點數 (A, B)
 	public static int[] HIDESTAGE_ADDPOINT = new int[] { 5, 10 };
 	//時間(秒): 0 澆水/收成一局, 1 Hero模式

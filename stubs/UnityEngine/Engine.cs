@@ -320,20 +320,12 @@ namespace UnityEngine
                     Call(lBehaviour, "Start", null);
                 }
             }
-            if (pDelivery != null)
-            {
-                try { pDelivery(); }
-                catch (Exception lEx) { Log(lEx.GetType().Name + ": " + lEx.Message + Environment.NewLine + lEx.StackTrace); }
-            }
+            Deliver(pDelivery);
             foreach (MonoBehaviour lBehaviour in FBehaviours.ToArray())
             {
                 if (Runs(lBehaviour) && lBehaviour.started) { Call(lBehaviour, "Update", null); }
             }
-            if (pLateDelivery != null)
-            {
-                try { pLateDelivery(); }
-                catch (Exception lEx) { Log(lEx.GetType().Name + ": " + lEx.Message + Environment.NewLine + lEx.StackTrace); }
-            }
+            Deliver(pLateDelivery);
             foreach (Routine lRoutine in FRoutines.ToArray())
             {
                 if (lRoutine.Owner.destroyed) { FRoutines.Remove(lRoutine); continue; }
@@ -364,6 +356,13 @@ namespace UnityEngine
             FAnimations.RemoveAll(pA => pA.destroyed);
             FRoutines.RemoveAll(pR => pR.Owner.destroyed);
             Input.EndFrame();
+        }
+
+        private static void Deliver(Action pDelivery)
+        {
+            if (pDelivery == null) { return; }
+            try { pDelivery(); }
+            catch (Exception lEx) { Log(lEx.GetType().Name + ": " + lEx.Message + Environment.NewLine + lEx.StackTrace); }
         }
 
         /// <summary>Delivers a contact as the physics would: OnTriggerEnter when the other collider is a trigger, else OnCollisionEnter.</summary>

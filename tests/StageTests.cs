@@ -76,6 +76,9 @@ public class StageTests
             Assert.Single(Play.Tagged("Line"));
             lPlay.Do("hit Rock Line", "hit Rock Monster");
             Assert.Equal(200, Score());
+            Assert.NotNull(Play.Active("AddScore"));
+            lPlay.Do("wait 0.6");
+            Assert.Null(Play.Active("AddScore"));
 
             lPlay.ClearStage();
             Assert.Equal(7, lPlay.Host.Panel);

@@ -183,10 +183,8 @@ namespace Host
         /// <summary>The panel on screen, or the loading screen.</summary>
         public string OnScreen()
         {
-            UIManager lUI = Find<UIManager>(Root);
-            UIPanelManager lMag = PanelManager();
-            if (lUI == null || !lUI.enabled || lMag == null || lMag.CurrentPanel == null) { return "[loading]"; }
-            return "[panel " + lMag.CurrentPanel.index + " " + lMag.CurrentPanel.name + "]";
+            UIPanel lPanel = CurrentPanel();
+            return lPanel == null ? "[loading]" : "[panel " + lPanel.index + " " + lPanel.name + "]";
         }
 
         /// <summary>The panel on screen, -1 while loading.</summary>
@@ -194,10 +192,17 @@ namespace Host
         {
             get
             {
-                UIPanelManager lMag = PanelManager();
-                UIManager lUI = Find<UIManager>(Root);
-                return lUI != null && lUI.enabled && lMag != null && lMag.CurrentPanel != null ? lMag.CurrentPanel.index : -1;
+                UIPanel lPanel = CurrentPanel();
+                return lPanel == null ? -1 : lPanel.index;
             }
+        }
+
+        /// <summary>The panel brought in, or null while the screen is loading.</summary>
+        private UIPanel CurrentPanel()
+        {
+            UIManager lUI = Find<UIManager>(Root);
+            UIPanelManager lMag = PanelManager();
+            return lUI == null || !lUI.enabled || lMag == null ? null : lMag.CurrentPanel;
         }
 
         private static UIPanelManager PanelManager()

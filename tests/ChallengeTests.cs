@@ -7,13 +7,6 @@ using Xunit;
 /// <summary>Job 13: the watering and harvest games, from the mode select and as hidden stages.</summary>
 public class ChallengeTests
 {
-    /// <summary>A finger at the pixels of world point pPos under the LinuxPlayer camera.</summary>
-    private static string[] Tap(Vector3 pPos)
-    {
-        string lAt = Math.Round(480 + pPos.x * 320 / 3.39) + " " + Math.Round(320 + (pPos.y + 0.41) * 320 / 3.39);
-        return new[] { "touch " + lAt, "release " + lAt };
-    }
-
     private static GameObject Crop() { return Play.Active("HarvestCrop"); }
 
     /// <summary>Five digits, highest first, named pPrefix01..05 under pParent.</summary>
@@ -30,7 +23,7 @@ public class ChallengeTests
         for (int i = 0; i < 500 && pPlay.Host.Panel == 10; i++)
         {
             GameObject lCrop = Crop();
-            lHits += lCrop == null ? pPlay.Do("wait 0.2").Count(pL => pL == pSound) : pPlay.Do(Tap(lCrop.transform.position)).Count(pL => pL == pSound);
+            lHits += lCrop == null ? pPlay.Do("wait 0.2").Count(pL => pL == pSound) : pPlay.Do(Play.Tap(lCrop.transform.position)).Count(pL => pL == pSound);
         }
         return lHits;
     }
@@ -50,9 +43,9 @@ public class ChallengeTests
             Assert.Equal(0, GameHost.Find<PackedSprite>(lCrop).Frame);
 
             // A tap beside the crop misses; on it, it waters it.
-            Assert.DoesNotContain("Sound plays 0043", lPlay.Do(Tap(lCrop.transform.position + new Vector3(0.8f, 0, 0))));
+            Assert.DoesNotContain("Sound plays 0043", lPlay.Do(Play.Tap(lCrop.transform.position + new Vector3(0.8f, 0, 0))));
             Assert.Equal(0, Digits("Score", "Num_S_0"));
-            Assert.Contains("Sound plays 0043", lPlay.Do(Tap(lCrop.transform.position)));
+            Assert.Contains("Sound plays 0043", lPlay.Do(Play.Tap(lCrop.transform.position)));
             Assert.Equal(100, Digits("Score", "Num_S_0"));
             Assert.True(lCrop == null);
 
@@ -135,13 +128,13 @@ public class ChallengeTests
             Assert.True(GameHost.Find<PackedSprite>(lCrop).Paused);
             float lBar = Play.Active("UI_Blood_Full").transform.localScale.x;
 
-            Assert.DoesNotContain("Sound plays 0795", lPlay.Do(Tap(lCrop.transform.position)));
+            Assert.DoesNotContain("Sound plays 0795", lPlay.Do(Play.Tap(lCrop.transform.position)));
             lPlay.Do("wait 5");
             Assert.Equal(lBar, Play.Active("UI_Blood_Full").transform.localScale.x);
             lPlay.Do("press SP_return");
             Assert.Equal(10, lPlay.Host.Panel);
             Assert.False(GameHost.Find<PackedSprite>(lCrop).Paused);
-            Assert.Contains("Sound plays 0795", lPlay.Do(Tap(lCrop.transform.position)));
+            Assert.Contains("Sound plays 0795", lPlay.Do(Play.Tap(lCrop.transform.position)));
             Assert.Equal(100, Digits("Score", "Num_S_0"));
 
             lPlay.Do("wait 1.1", "press btn_Pause", "press SP_retry");

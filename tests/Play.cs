@@ -85,11 +85,26 @@ public sealed class Play : IDisposable
     {
         for (float lTime = 0; lTime < pSeconds && Host.Panel == 4; lTime += 0.2f)
         {
-            GameObject lRock = Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0);
+            GameObject lRock = LiveRocks().FirstOrDefault();
             GameObject lMonster = Tagged("Monster").FirstOrDefault(pM => GameHost.Find<Monster>(pM).GetStatus() != GameData.ActStatus.DEATH);
             if (lRock != null) { Keep(Host.Hit(lRock, lMonster ?? Tagged("Wall").First())); }
             else { Do("wait 0.2"); }
         }
+    }
+
+    /// <summary>A finger put down and lifted at the pixels where the main camera shows world point pPos.</summary>
+    public static string[] Tap(Vector3 pPos)
+    {
+        Vector3 lCamera = Camera.main.transform.position;
+        float lUnit = Screen.height / 2f / Camera.main.orthographicSize;
+        string lAt = Math.Round(480 + (pPos.x - lCamera.x) * lUnit) + " " + Math.Round(320 + (pPos.y - lCamera.y) * lUnit);
+        return new[] { "touch " + lAt, "release " + lAt };
+    }
+
+    /// <summary>The thrown rocks that have not burst yet.</summary>
+    public static IEnumerable<GameObject> LiveRocks()
+    {
+        return Tagged("Rock").Where(pR => GameHost.Find<PackedSprite>(pR).Frame == 0).ToList();
     }
 
     /// <summary>The active objects with that tag.</summary>

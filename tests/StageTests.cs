@@ -27,7 +27,7 @@ public class StageTests
     {
         for (int i = 0; i < 100; i++)
         {
-            GameObject lRock = Play.Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0);
+            GameObject lRock = Play.LiveRocks().FirstOrDefault();
             if (lRock != null) { return lRock; }
             pPlay.Do("wait 0.1");
         }
@@ -262,8 +262,8 @@ public class StageTests
             Assert.Equal(0, Life[8]);
             Assert.Equal(0, Life[6]);
 
-            while (Play.Tagged("Rock").Count(pR => GameHost.Find<PackedSprite>(pR).Frame == 0) < 2) { lPlay.Do("wait 0.1"); }
-            foreach (GameObject lRock in Play.Tagged("Rock").Where(pR => GameHost.Find<PackedSprite>(pR).Frame == 0).Take(2)) { lPlay.Host.Hit(lRock, lCrop); }
+            while (Play.LiveRocks().Count() < 2) { lPlay.Do("wait 0.1"); }
+            foreach (GameObject lRock in Play.LiveRocks().Take(2)) { lPlay.Host.Hit(lRock, lCrop); }
             Assert.Equal(2, Life[lKind]);
             Assert.Equal(1, GameHost.Find<PackedSprite>(lCrop).Frame);
             Assert.Equal(2f / 3f, lCrop.transform.Find("CropLifeBar(Clone)/UI_Blood_Full").localScale.x, 3);

@@ -61,10 +61,8 @@ public class StoreSocialTests
 
             // A watering challenge with one crop watered: a best of 100 for its leaderboard.
             lPlay.Do("press btn_home", "wait 8", "press SS_return", "press btn_challenge", "press btn_watering", "wait 8", "press btn_skip", "wait 1.2");
-            Vector3 lCrop = Play.Active("HarvestCrop").transform.position, lCamera = Camera.main.transform.position;
-            float lUnit = Screen.height / 2f / Camera.main.orthographicSize;
-            string lAt = (int)(480 + (lCrop.x - lCamera.x) * lUnit) + " " + (int)(320 + (lCrop.y - lCamera.y) * lUnit);
-            lPlay.Do("touch " + lAt, "release " + lAt, "wait 30");
+            lPlay.Do(Play.Tap(Play.Active("HarvestCrop").transform.position));
+            lPlay.Do("wait 30");
             Assert.Contains("Social: score 100 to 889457", lPlay.Log);
         }
     }

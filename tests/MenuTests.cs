@@ -19,7 +19,17 @@ public class MenuTests
         using (Play lPlay = new Play(pPlatform))
         {
             string[] lWheel = { "btn_I", "btn_audio", "btn_Bar2" };
-            lPlay.ToMainMenu().Do("press btn_wheel");
+            // The first main menu after launch shows only the platform's own service buttons.
+            lPlay.ToMainMenu();
+            string[] lButtons = { "btn_OpenFeint", "btn_GameCenter", "btn_Flower" };
+            string[] lShows = { "Social: dashboard shown", "Social: achievements shown", "Social: leaderboards shown (Today)" };
+            for (int i = 0; i < lButtons.Length; i++)
+            {
+                bool lShown = pPlatform == (i == 0 ? RuntimePlatform.Android : RuntimePlatform.IPhonePlayer);
+                Assert.Equal(lShown, Play.Active(lButtons[i]) != null);
+                if (lShown) { Assert.Contains(lShows[i], lPlay.Do("press " + lButtons[i])); }
+            }
+            lPlay.Do("press btn_wheel");
             Assert.All(lWheel, pName => Assert.NotNull(Play.Active(pName)));
             foreach (float lVolume in new[] { 0f, 1f })
             {
@@ -36,14 +46,6 @@ public class MenuTests
             Assert.Equal(0, lPlay.Host.Panel);
             Assert.Null(Play.Active("btn_I"));
 
-            string[] lButtons = { "btn_OpenFeint", "btn_GameCenter", "btn_Flower" };
-            string[] lShows = { "Social: dashboard shown", "Social: achievements shown", "Social: leaderboards shown (Today)" };
-            for (int i = 0; i < lButtons.Length; i++)
-            {
-                bool lShown = pPlatform == (i == 0 ? RuntimePlatform.Android : RuntimePlatform.IPhonePlayer);
-                Assert.Equal(lShown, Play.Active(lButtons[i]) != null);
-                if (lShown) { Assert.Contains(lShows[i], lPlay.Do("press " + lButtons[i])); }
-            }
             Assert.Contains("OpenURL http://www.quamelix.example/", lPlay.Do("press btn_moregame"));
             Assert.Contains("Facebook: logged in", lPlay.Do("press btn_FB"));
 

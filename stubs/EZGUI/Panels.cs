@@ -25,7 +25,9 @@ public class UIPanelManager : MonoBehaviour
                 if (lPanel != null && lPanel != initialPanel) { lChild.gameObject.SetActiveRecursively(false); }
             }
         }
-        if (initialPanel != null) { BringIn(initialPanel.index); }
+        // An initial panel that is already up keeps its children as the scripts set them.
+        if (initialPanel != null && initialPanel.gameObject.active) { FCurrent = initialPanel; }
+        else if (initialPanel != null) { BringIn(initialPanel.index); }
     }
 
     /// <summary>

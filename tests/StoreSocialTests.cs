@@ -43,13 +43,16 @@ public class StoreSocialTests
     }
 
     [Theory]
-    [InlineData(RuntimePlatform.IPhonePlayer, true)]
-    [InlineData(RuntimePlatform.Android, true)]
-    [InlineData(RuntimePlatform.IPhonePlayer, false)]
-    public void AchievementsScoresAndWallPostsFollowThePlatformAndTheFacebookLogin(RuntimePlatform pPlatform, bool pLogin)
+    [InlineData(RuntimePlatform.IPhonePlayer, true, "en_US.UTF-8", " achivements in Fruit Heros, awesome!")]
+    [InlineData(RuntimePlatform.Android, true, "ja_JP.UTF-8", " 個のトロフィーを取得しました。すごいです！")]
+    [InlineData(RuntimePlatform.IPhonePlayer, false, "en_US.UTF-8", null)]
+    public void AchievementsScoresAndWallPostsFollowThePlatformAndTheFacebookLogin(RuntimePlatform pPlatform, bool pLogin, string pLang, string pPostEnd)
     {
+        string lLang = System.Environment.GetEnvironmentVariable("LANG");
+        System.Environment.SetEnvironmentVariable("LANG", pLang);
         using (Play lPlay = new Play(pPlatform))
         {
+            System.Environment.SetEnvironmentVariable("LANG", lLang);
             lPlay.ToMainMenu().Do(pLogin ? "press btn_FB" : "wait 0");
             lPlay.StartStage(0, 0).Do("press btn_skip", "press btn_yes");
             lPlay.ClearStage();
@@ -57,7 +60,8 @@ public class StoreSocialTests
             // On iPhone: the first kind of monster killed, and Facebook linked when logged in.
             string[] lUnlocked = pPlatform != RuntimePlatform.IPhonePlayer ? new string[0] : pLogin ? new[] { "1204032", "1203842" } : new[] { "1204032" };
             Assert.Equal(lUnlocked.Select(pId => "Social: achievement " + pId), lPlay.Log.Where(pLine => pLine.StartsWith("Social: achievement")));
-            Assert.Equal(pLogin, lPlay.Log.Any(pLine => pLine.StartsWith("Facebook: wall post") && pLine.Contains(" 1 ")));
+            // The post in the system's language.
+            Assert.Equal(pLogin, lPlay.Log.Any(pLine => pLine.StartsWith("Facebook: wall post") && pLine.Contains(" 1" + pPostEnd)));
 
             // A watering challenge with one crop watered: a best of 100 for its leaderboard.
             lPlay.Do("press btn_home", "wait 8", "press SS_return", "press btn_challenge", "press btn_watering", "wait 8", "press btn_skip", "wait 1.2");

@@ -613,30 +613,30 @@ public class GameManager : MonoBehaviour
             FCameraObj.GetComponent<Camera>().orthographicSize=3.39f;
         }
 
-        // Language index: 0 English, 1 Chinese and the default, 2 Korean, 3 simplified Chinese, 4
-        // Japanese.
+        // Language index, in the order of the text tables: 0 Chinese, 1 English and the default,
+        // 2 Japanese, 3 Korean, 4 simplified Chinese.
         pIndex = 1;
         switch(FEtceteraFacade.CurrentLanguage)
         {
             case EtceteraFacade.SysLanguage.English :
 
-                pIndex = 0;
+                pIndex = 1;
                 break;
             case EtceteraFacade.SysLanguage.Japanese :
 
-                pIndex = 4;
+                pIndex = 2;
                 break;
             case EtceteraFacade.SysLanguage.Chinese :
 
-                pIndex = 1;
+                pIndex = 0;
                 break; 
             case EtceteraFacade.SysLanguage.Korean :
 
-                pIndex = 2;
+                pIndex = 3;
                 break;
             case EtceteraFacade.SysLanguage.ChineseSimple :
 
-                pIndex = 3;
+                pIndex = 4;
                 break;  
             default :
 

@@ -46,5 +46,5 @@ public class EtceteraFacade : MonoBehaviour
         if (lAction != null) { lAction(); }
     }
 
-    public static void AskForReview(string pTitle, string pText, string pAppId) { Debug.Log("Review asked for " + pAppId); }
+    public static void AskForReview(string pTitle, string pText, string pAppId) { Debug.Log("Review asked for " + pAppId + ": " + pText); }
 }

@@ -233,12 +233,15 @@ public class HeroBossTests
     [Fact]
     public void FlyersDropRocksOnCropsAndAThiefLiftsACropThatFallsBackWhenItIsKilled()
     {
-        using (Play lPlay = Ready(2, 6, 0, 0, 0))
+        // A stage that lets one flyer at a time onto the field: the thief does not block the others.
+        using (Play lPlay = Ready(2, 4, 0, 0, 0))
         {
             int[] lLife = GameControl.Instance().GetLifeAy();
-            bool lDropped = false, lRescued = false;
-            for (float t = 0; t < 150f && !(lDropped && lRescued); t += 0.2f)
+            bool lDropped = false, lRescued = false, lThiefCame = false, lOther = false;
+            for (float t = 0; t < 150f && !(lDropped && lRescued && lOther); t += 0.2f)
             {
+                lThiefCame |= Flyers().Any(pF => pF.GetKind() == 1);
+                lOther |= lThiefCame && Flyers().Any(pF => pF.GetKind() != 1);
                 Crop lLifted = Play.Tagged("Crop").Select(pC => GameHost.Find<Crop>(pC)).FirstOrDefault(pC => pC.GetIsFly());
                 GameObject lFalling = Play.Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y > 1f);
                 if (lLifted != null)
@@ -261,7 +264,7 @@ public class HeroBossTests
                 }
                 else { Step(lPlay, Ground()); }
             }
-            Assert.True(lDropped && lRescued);
+            Assert.True(lDropped && lRescued && lOther);
         }
     }
 }

@@ -406,7 +406,7 @@ public class GameControl : MonoBehaviour
         {
             if (AddFlyMonster(vKind, vDir))
             {
-                FGameNowFlyMonster++;
+                if (vKind != 1) { FGameNowFlyMonster++; }
                 FFlyMonsterNumAy[vKind]--;
                 FFlyMonsterTime = 0;
                 return true;

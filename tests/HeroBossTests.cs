@@ -211,6 +211,12 @@ public class HeroBossTests
             int lBest = GameInfo.Instance().Stage.GameSocialData.ChallengeScore[0];
             Assert.True(lBest > 0);
             Assert.Contains("Social: score " + lBest + " to 889447", lPlay.Log);
+            // The best is in the save: a new start reads it back.
+            using (Play lAgain = new Play(RuntimePlatform.IPhonePlayer, lPlay.Data))
+            {
+                lAgain.ToMainMenu();
+                Assert.Equal(lBest, GameInfo.Instance().Stage.GameSocialData.ChallengeScore[0]);
+            }
         }
     }
 

@@ -235,12 +235,10 @@ public class GameChallenge : MonoBehaviour
 				break;
 			case GameData.GameKind.Watering:
 				GameInfo.Instance().Stage.SaveChallengeStage(1, FScore);
-				GameInfo.Instance().Save(1);
 				GameManager.Instance().GameEnd(pKind, FScore);
 				break;
 			case GameData.GameKind.Harvest:
 				GameInfo.Instance().Stage.SaveChallengeStage(2, FScore);
-				GameInfo.Instance().Save(1);
 				GameManager.Instance().GameEnd(pKind, FScore);
 				break;
 		}

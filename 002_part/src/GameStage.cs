@@ -230,6 +230,7 @@ public class GameStage {
             GameSocialData.ChallengeScore[pStageNo] = pScore;
             GameSocia.Instance().ChkSociaSubmit(pStageNo, pScore);
         }
+        GameInfo.Instance().Save(1);
     }
     /// <summary>
     /// XOR with the same constant is its own inverse: EncodeValue(10) is 69 and DecodeValue(69) is

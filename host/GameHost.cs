@@ -101,6 +101,9 @@ namespace Host
             GameObject lObj = Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && Named(pO, pName) && Find<UIButton>(pO) != null
                 && (pParent == null || Ancestors(pO).Any(pA => Named(pA, pParent))));
             if (lObj == null) { return new List<string> { "no active button " + pName }; }
+            // The UI camera's mask lets only the panel on screen be touched; buttons under no panel always can be.
+            UIPanel lPanel = Ancestors(lObj).Select(pA => Find<UIPanel>(pA)).FirstOrDefault(pP => pP != null);
+            if (lPanel != null && lPanel != CurrentPanel()) { return new List<string> { pName + " is under " + lPanel.name + ", not on screen; nothing pressed" }; }
             Engine.Frame(null, Find<UIButton>(lObj).Press);
             return new List<string>();
         }

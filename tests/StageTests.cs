@@ -147,8 +147,17 @@ public class StageTests
     [Fact]
     public void Job10_PauseStopsTheStageAndItsPanelResumesRetriesOrGoesHome()
     {
-        using (Play lPlay = FirstLevel())
+        using (Play lPlay = new Play().StartStage(0, 0))
         {
+            // Over the rules and the new-monster notice the play screen's pause button cannot be touched.
+            foreach (string lNext in new[] { "press btn_skip", "press btn_yes" })
+            {
+                int lPanel = lPlay.Host.Panel;
+                Assert.Contains(lPlay.Do("press Title_Pause"), pLine => pLine.EndsWith("nothing pressed"));
+                Assert.Equal(lPanel, lPlay.Host.Panel);
+                lPlay.Do(lNext);
+            }
+            Assert.Equal(4, lPlay.Host.Panel);
             lPlay.Do("wait 3");
             GameObject lMonster = Play.Tagged("Monster").First();
             lPlay.Do("press Title_Pause");

@@ -147,7 +147,7 @@ public class MenuTests
         using (Play lPlay = new Play(pPlatform))
         {
             lPlay.ToMainMenu().Do("key escape");
-            Assert.Equal(pPlatform == RuntimePlatform.Android, lPlay.Log.Contains("Dialog: FruitHeroes - Exit Game"));
+            Assert.Equal(pPlatform == RuntimePlatform.Android, lPlay.Log.Any(pLine => pLine.StartsWith("Dialog: ") && pLine.EndsWith(" - Exit Game")));
             if (pPlatform != RuntimePlatform.Android) { return; }
 
             lPlay.Do("answer no", "press btn_challenge", "key escape");

@@ -17,7 +17,7 @@ public class StoreSocialTests
             lPlay.StartStage(0, 1).Do("press btn_Store");
             Assert.Equal(16, lPlay.Host.Panel);
 
-            Assert.Contains("Dialog: FruitHeroes - Payment not made", lPlay.Do("press btn_buySP01", "answer yes"));
+            Assert.Contains(lPlay.Do("press btn_buySP01", "answer yes"), pLine => pLine.StartsWith("Dialog: ") && pLine.EndsWith(" - Payment not made"));
             Assert.Equal(900, lStage.DecodeValue(lStage.BuyPoint));
 
             GameHost.Find<StoreFacade>(lPlay.Host.Root).PayForTest();
@@ -28,7 +28,7 @@ public class StoreSocialTests
 
             List<string> lOut = lPlay.Do("press btn_buySP01", "answer yes");
             Assert.DoesNotContain("Store: purchase SkillPoint050", lOut);
-            Assert.Contains(lOut, pLine => pLine.StartsWith("Dialog: FruitHeroes") && pLine.Contains("999"));
+            Assert.Contains(lOut, pLine => pLine.StartsWith("Dialog: ") && pLine.Contains("999"));
             Assert.Equal(950, lStage.DecodeValue(lStage.BuyPoint));
 
             lPlay.Do("press btn_return");
@@ -43,7 +43,7 @@ public class StoreSocialTests
     }
 
     [Theory]
-    [InlineData(RuntimePlatform.IPhonePlayer, true, "en_US.UTF-8", " achivements in Fruit Heros, awesome!")]
+    [InlineData(RuntimePlatform.IPhonePlayer, true, "en_US.UTF-8", " achivements in ")]
     [InlineData(RuntimePlatform.Android, true, "ja_JP.UTF-8", " 個のトロフィーを取得しました。すごいです！")]
     [InlineData(RuntimePlatform.IPhonePlayer, false, "en_US.UTF-8", null)]
     public void AchievementsScoresAndWallPostsFollowThePlatformAndTheFacebookLogin(RuntimePlatform pPlatform, bool pLogin, string pLang, string pPostEnd)

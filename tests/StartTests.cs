@@ -24,6 +24,18 @@ public class StartTests
             Assert.Equal(3, lStage.DataValue);
             Assert.Equal(0, lStage.DecodeValue(lStage.BuyPoint));
             Assert.False(File.Exists(Path.Combine(lPlay.Data, "StageInfo")));
+
+            // A save that cannot be read gives way to the bundled table, and a stage can be played.
+            Directory.CreateDirectory(lPlay.Data);
+            File.WriteAllText(Path.Combine(lPlay.Data, "StageInfo"), "<GameStage><StageDataAy>");
+            using (Play lAgain = new Play(pData: lPlay.Data))
+            {
+                lAgain.StartStage(0, 0);
+                Assert.Equal(8, lAgain.Host.Panel);
+                GameStage lBundled = GameInfo.Instance().Stage;
+                Assert.Equal(GameData.SEASON_NUMBER * GameData.STAGE_NUMBER, lBundled.StageDataAy.Length);
+                Assert.Equal(lBundled.EncodeValue(0), GameInfo.Instance().GetGameBuyPoints());
+            }
         }
     }
 }

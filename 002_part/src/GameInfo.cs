@@ -89,11 +89,10 @@ public class GameInfo {
 		}
 		catch {
 			Debug.Log("LoadDataFile Error!");
-			return;
 		}
 		
-		// With no save file, the bundled stage data is loaded and every result, hidden stage and
-		// social entry is reset to zero before use.
+		// With no save file, or one that cannot be read, the bundled stage data is loaded and every
+		// result, hidden stage and social entry is reset to zero before use.
 		if (!LLoadData) {
 			TextAsset LPay = (TextAsset)Resources.Load(STAGEDATA_FILENAME , typeof(TextAsset));
 			if (LPay == null) {

@@ -224,8 +224,8 @@ public class SelSeason : MonoBehaviour
 					FChkPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 					
 					//如果有觸擊螢幕事件
-					if(e.type == EventType.mouseDown && ChackRange(FChkPos.x,FChkPos.y))
-						FIsSel = true;
+					if(e.type == EventType.mouseDown)
+						FIsSel = ChackRange(FChkPos.x,FChkPos.y);
 	
 					//進行選擇的判斷
 	 				if(FIsSel && e.type == EventType.mouseUp && ChackRange(FChkPos.x,FChkPos.y))

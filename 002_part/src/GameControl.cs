@@ -938,8 +938,7 @@ public class GameControl : MonoBehaviour
         else
         {
             FHeroLv = 0;    //Hero Time
-            FGameTime = GameData.HIDESTAGE_TIME[1];
-            FRunTime = FGameTime;
+            FRunTime = GameData.HIDESTAGE_TIME[1];
             FGameMonsterPos = 63;
             FGameAddMonsterTime = 2;
             // A maximum of -1 is never compared in HeroUpdate. Timed-mode spawning is limited only
@@ -1602,7 +1601,7 @@ public class GameControl : MonoBehaviour
         FRunTime -= FDeltaTime;
         // SetLife returning true is treated as the timer running out, which counts as a timed-mode
         // completion.
-        if (FBar.GetComponent<LifeBar>().SetLife(FRunTime / FGameTime))
+        if (FBar.GetComponent<LifeBar>().SetLife(FRunTime / GameData.HIDESTAGE_TIME[1]))
         {
             OverGame(1);
             return;

@@ -220,7 +220,8 @@ namespace Host
             return pObj.GetComponents<T>().FirstOrDefault();
         }
 
-        private static bool Named(GameObject pObj, string pName) { return pObj.name == pName || pObj.name == pName + "(Clone)"; }
+        /// <summary>Whether pObj is called pName or is a clone of it.</summary>
+        public static bool Named(GameObject pObj, string pName) { return pObj.name == pName || pObj.name == pName + "(Clone)"; }
 
         private static IEnumerable<GameObject> Ancestors(GameObject pObj)
         {

@@ -116,7 +116,7 @@ public sealed class Play : IDisposable
     /// <summary>The first active object called pName (or its clone), or null.</summary>
     public static GameObject Active(string pName)
     {
-        return Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && (pO.name == pName || pO.name == pName + "(Clone)"));
+        return Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && GameHost.Named(pO, pName));
     }
 
     public static T Part<T>(string pName) where T : Component

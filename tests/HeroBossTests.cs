@@ -105,6 +105,24 @@ public class HeroBossTests
     }
 
     [Fact]
+    public void ADragonStillFlyingWhenTheStageIsWonIsSpentInTheSavedCount()
+    {
+        using (Play lPlay = Ready(0, 1, 0, 0, 2))
+        {
+            int[] lKilled = GameInfo.Instance().Stage.GameSocialData.MonsterAy;
+            Fight(lPlay, Ground, () => lKilled[0] == 4);
+            Fight(lPlay, () => null, () => Play.Tagged("Rock").Any(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y < 1f));
+            lPlay.Do("press DragonBtn");
+            Step(lPlay, Ground());
+            lPlay.Do("wait 1");
+            Assert.NotNull(Play.Active("Dragon"));
+            lPlay.Do("wait 2");
+            Assert.Equal(7, lPlay.Host.Panel);
+            Assert.Equal(1, GameInfo.Instance().Stage.StageInfoAy[2].DragonNum);
+        }
+    }
+
+    [Fact]
     public void HeroAndDragonExcludeEachOther()
     {
         using (Play lPlay = Ready(0, 1, 0, 1, 2))

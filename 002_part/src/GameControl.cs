@@ -1390,6 +1390,9 @@ public class GameControl : MonoBehaviour
         GameInfo.Instance().FIsUseDragonNum ++;
 
         FUseDragon = true;
+        // FDragonNum is the Dragon charge count. It is saved with the stage info and restored by
+        // SetGameLife, so the charge is spent here, before a win during the flight saves it.
+        FDragonNum -= 1;
         FDragonBtn.SetActiveRecursively(false);
         FDragon.SetActiveRecursively(true);
         FDragon.GetComponent<NYDragon>().Walk();
@@ -1402,9 +1405,6 @@ public class GameControl : MonoBehaviour
         KillAllFlyMonster(6);
         FDragon.GetComponent<NYDragon>().ClearParticles();
         FDragon.SetActiveRecursively(false);
-        // FDragonNum is the Dragon charge count. It is saved with the stage info and restored by
-        // SetGameLife.
-        FDragonNum -= 1;
         if (FDragonNum > 0)
         {
             FDragonBtn.SetActiveRecursively(true);

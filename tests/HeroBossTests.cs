@@ -33,10 +33,16 @@ public class HeroBossTests
         Assert.True(pDone());
     }
 
+    /// <summary>A thrown rock that has not burst, not one falling from a flyer; null if there is none.</summary>
+    private static GameObject Thrown()
+    {
+        return Play.Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y < 1f);
+    }
+
     /// <summary>A thrown rock (not one falling from a flyer) bounced into pTarget, or 0.2 s of play.</summary>
     private static void Step(Play pPlay, GameObject pTarget)
     {
-        GameObject lRock = Play.Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y < 1f);
+        GameObject lRock = Thrown();
         if (lRock != null && pTarget != null) { pPlay.Host.Hit(lRock, pTarget); }
         else { pPlay.Do("wait 0.2"); }
     }
@@ -111,7 +117,7 @@ public class HeroBossTests
         {
             int[] lKilled = GameInfo.Instance().Stage.GameSocialData.MonsterAy;
             Fight(lPlay, Ground, () => lKilled[0] == 4);
-            Fight(lPlay, () => null, () => Play.Tagged("Rock").Any(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y < 1f));
+            Fight(lPlay, () => null, () => Thrown() != null);
             lPlay.Do("press DragonBtn");
             Step(lPlay, Ground());
             lPlay.Do("wait 1");

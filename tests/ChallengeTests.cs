@@ -9,13 +9,6 @@ public class ChallengeTests
 {
     private static GameObject Crop() { return Play.Active("HarvestCrop"); }
 
-    /// <summary>Five digits, highest first, named pPrefix01..05 under pParent.</summary>
-    private static int Digits(string pParent, string pPrefix)
-    {
-        Transform lRoot = Play.Active(pParent).transform;
-        return Enumerable.Range(1, 5).Aggregate(0, (pN, i) => pN * 10 + GameHost.Find<PackedSprite>(lRoot.Find(pPrefix + i).gameObject).Frame);
-    }
-
     /// <summary>Taps every crop that comes up until the round ends; returns the taps that scored.</summary>
     private static int TapAll(Play pPlay, string pSound)
     {
@@ -44,9 +37,9 @@ public class ChallengeTests
 
             // A tap beside the crop misses; on it, it waters it.
             Assert.DoesNotContain("Sound plays 0043", lPlay.Do(Play.Tap(lCrop.transform.position + new Vector3(0.8f, 0, 0))));
-            Assert.Equal(0, Digits("Score", "Num_S_0"));
+            Assert.Equal(0, Play.Shown("Score", "Num_S_", 5));
             Assert.Contains("Sound plays 0043", lPlay.Do(Play.Tap(lCrop.transform.position)));
-            Assert.Equal(100, Digits("Score", "Num_S_0"));
+            Assert.Equal(100, Play.Shown("Score", "Num_S_", 5));
             Assert.True(lCrop == null);
 
             float lBar = Play.Active("UI_Blood_Full").transform.localScale.x;
@@ -55,7 +48,7 @@ public class ChallengeTests
             Assert.Equal(7, lPlay.Host.Panel);
             Assert.Contains("Music plays Win (loop)", lPlay.Log);
             Assert.True(lScore > 2000);
-            Assert.Equal(lScore, Digits("Sum_Score_Num", "Sum_NumB_0"));
+            Assert.Equal(lScore, Play.Shown("Sum_Score_Num", "Sum_NumB_", 5));
             Assert.Null(Play.Active("btn_next"));
             Assert.Equal(lScore, GameInfo.Instance().Stage.GameSocialData.ChallengeScore[1]);
 
@@ -64,7 +57,7 @@ public class ChallengeTests
             Assert.Equal(7, lPlay.Host.Panel);
             Assert.Equal(5, lPlay.Log.Count(pL => pL == "Sound plays 6044"));
             Assert.Equal("Music plays Lose (loop)", lPlay.Log.Last(pL => pL.StartsWith("Music")));
-            Assert.Equal(0, Digits("Sum_Score_Num", "Sum_NumB_0"));
+            Assert.Equal(0, Play.Shown("Sum_Score_Num", "Sum_NumB_", 5));
             Assert.Equal(lScore, GameInfo.Instance().Stage.GameSocialData.ChallengeScore[1]);
 
             lPlay.Do("press btn_home", "wait 8");
@@ -135,11 +128,11 @@ public class ChallengeTests
             Assert.Equal(10, lPlay.Host.Panel);
             Assert.False(GameHost.Find<PackedSprite>(lCrop).Paused);
             Assert.Contains("Sound plays 0795", lPlay.Do(Play.Tap(lCrop.transform.position)));
-            Assert.Equal(100, Digits("Score", "Num_S_0"));
+            Assert.Equal(100, Play.Shown("Score", "Num_S_", 5));
 
             lPlay.Do("wait 1.1", "press btn_Pause", "press SP_retry");
             Assert.Equal(10, lPlay.Host.Panel);
-            Assert.Equal(0, Digits("Score", "Num_S_0"));
+            Assert.Equal(0, Play.Shown("Score", "Num_S_", 5));
             Assert.Null(Crop());
             Assert.Equal(1f, Play.Active("UI_Blood_Full").transform.localScale.x);
             lPlay.Do("wait 1.1");

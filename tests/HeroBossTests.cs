@@ -36,7 +36,7 @@ public class HeroBossTests
     /// <summary>A thrown rock that has not burst, not one falling from a flyer; null if there is none.</summary>
     private static GameObject Thrown()
     {
-        return Play.Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y < 1f);
+        return Play.LiveRocks().FirstOrDefault(pR => pR.transform.position.y < 1f);
     }
 
     /// <summary>A thrown rock (not one falling from a flyer) bounced into pTarget, or 0.2 s of play.</summary>
@@ -273,7 +273,7 @@ public class HeroBossTests
                 lThiefCame |= Flyers().Any(pF => pF.GetKind() == 1);
                 lOther |= lThiefCame && Flyers().Any(pF => pF.GetKind() != 1);
                 Crop lLifted = Play.Tagged("Crop").Select(pC => GameHost.Find<Crop>(pC)).FirstOrDefault(pC => pC.GetIsFly());
-                GameObject lFalling = Play.Tagged("Rock").FirstOrDefault(pR => GameHost.Find<PackedSprite>(pR).Frame == 0 && pR.transform.position.y > 1f);
+                GameObject lFalling = Play.LiveRocks().FirstOrDefault(pR => pR.transform.position.y > 1f);
                 if (lLifted != null)
                 {
                     FlyMonster lThief = Flyers().Single(pF => pF.GetKind() == 1);

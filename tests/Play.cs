@@ -119,6 +119,15 @@ public sealed class Play : IDisposable
         return Engine.SceneObjects().FirstOrDefault(pO => pO.activeInHierarchy && GameHost.Named(pO, pName));
     }
 
+    /// <summary>The number the digit sprites pPrefix01.. under pParent show (01 is the highest digit).</summary>
+    public static int Shown(string pParent, string pPrefix, int pDigits)
+    {
+        Transform lParent = Active(pParent).transform;
+        int lValue = 0;
+        for (int i = 1; i <= pDigits; i++) { lValue = lValue * 10 + GameHost.Find<PackedSprite>(lParent.Find(pPrefix + i.ToString("00")).gameObject).Frame; }
+        return lValue;
+    }
+
     public static T Part<T>(string pName) where T : Component
     {
         GameObject lObj = Active(pName);

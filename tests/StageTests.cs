@@ -11,16 +11,7 @@ public class StageTests
     private static GameStage Stage { get { return GameInfo.Instance().Stage; } }
     private static int[] Life { get { return GameControl.Instance().GetLifeAy(); } }
 
-    /// <summary>The number the digit sprites pPrefix01.. under pParent show (01 is the highest digit).</summary>
-    private static int Shown(string pParent, string pPrefix, int pDigits)
-    {
-        Transform lParent = Play.Active(pParent).transform;
-        int lValue = 0;
-        for (int i = 1; i <= pDigits; i++) { lValue = lValue * 10 + GameHost.Find<PackedSprite>(lParent.Find(pPrefix + i.ToString("00")).gameObject).Frame; }
-        return lValue;
-    }
-
-    private static int Score() { return Shown("Title", "Num_S_", 5); }
+    private static int Score() { return Play.Shown("Title", "Num_S_", 5); }
 
     /// <summary>Waits for a thrown rock that has not burst yet.</summary>
     private static GameObject WaitForRock(Play pPlay)
@@ -85,10 +76,10 @@ public class StageTests
             Assert.Contains("Music plays Win (loop)", lPlay.Log);
             lPlay.Do("wait 2");
             Assert.Equal(0, Play.Part<PackedSprite>("Sum_win_n_lose").Frame);
-            int lScore = Shown("Sum_Score_Num", "Sum_NumB_", 5);
+            int lScore = Play.Shown("Sum_Score_Num", "Sum_NumB_", 5);
             Assert.Equal(Stage.StageDataAy[0].MaxScore, lScore);
-            Assert.Equal(Stage.StageDataAy[0].SpendTime, Shown("Sum_Time_Num", "Sum_NumB_", 4));
-            Assert.Equal(4, Shown("Sum_SP_Num", "Sum_NumB_", 3));
+            Assert.Equal(Stage.StageDataAy[0].SpendTime, Play.Shown("Sum_Time_Num", "Sum_NumB_", 4));
+            Assert.Equal(4, Play.Shown("Sum_SP_Num", "Sum_NumB_", 3));
             Assert.Equal(3, new[] { "Star_01", "Star_02", "Star_03" }.Count(pName => Play.Active(pName) != null));
             Assert.NotNull(Play.Active("btn_next"));
 
@@ -116,8 +107,8 @@ public class StageTests
             Assert.Equal(1, Play.Part<PackedSprite>("Notice_Hero").Frame);
             lPlay.Do("press btn_yes");
             Assert.Equal(6, lPlay.Host.Panel);
-            Func<int> lEarned = () => Shown("Stage_SK_WM", "Stage_Num_SK_", 3);
-            Func<int> lBought = () => Shown("Stage_Buy_WM", "Stage_BuyNum_", 3);
+            Func<int> lEarned = () => Play.Shown("Stage_SK_WM", "Stage_Num_SK_", 3);
+            Func<int> lBought = () => Play.Shown("Stage_Buy_WM", "Stage_BuyNum_", 3);
             Assert.Equal(5, lEarned());
             Assert.Equal(10, lBought());
 
@@ -294,7 +285,7 @@ public class StageTests
             lPlay.StartStage(0, 0).Do("press btn_skip", "press btn_yes");
             lPlay.ClearStage();
             lPlay.Do("wait 2");
-            Assert.Equal(400, Shown("Sum_Score_Num", "Sum_NumB_", 5));
+            Assert.Equal(400, Play.Shown("Sum_Score_Num", "Sum_NumB_", 5));
             Assert.NotNull(Play.Active("Star_01"));
             Assert.Null(Play.Active("Star_02"));
             Assert.Null(Play.Active("Star_03"));

@@ -67,12 +67,8 @@ public class HeroBossTests
         return Play.Tagged("FlyMonster").Select(pO => GameHost.Find<FlyMonster>(pO)).Where(pF => pF.GetStatus() != GameData.ActStatus.DEATH).ToList();
     }
 
-    private static int Score()
-    {
-        int lScore = 0;
-        for (int i = 1; i <= 5; i++) { lScore = lScore * 10 + Play.Part<PackedSprite>("Num_S_0" + i).Frame; }
-        return lScore;
-    }
+    /// <summary>The score on the play screen: under Title on a stage, under Score in the timed mode.</summary>
+    private static int Score(string pParent) { return Play.Shown(pParent, "Num_S_", 5); }
 
     private static float Bar(string pParent) { return Play.Active(pParent).transform.Find("UI_Blood_Full").localScale.x; }
 
@@ -95,7 +91,7 @@ public class HeroBossTests
 
             Fight(lPlay, () => null, () => Monsters(pM => true).Any());
             List<Monster> lOnField = Monsters(pM => true).ToList();
-            int lScore = Score();
+            int lScore = Score("Title");
             lPlay.Do("press btn_hero");
             Assert.Equal(0.001f, Time.timeScale);
             Assert.NotNull(Play.Active("Hero"));
@@ -103,7 +99,7 @@ public class HeroBossTests
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(Play.Active("Hero"));
             Assert.All(lOnField, pM => Assert.Equal(GameData.ActStatus.DEATH, pM.GetStatus()));
-            Assert.True(Score() >= lScore + lOnField.Sum(pM => pM.Data.Score));
+            Assert.True(Score("Title") >= lScore + lOnField.Sum(pM => pM.Data.Score));
             Assert.NotNull(Play.Active("AddScore"));
             Assert.Equal(0, GameControl.Instance().GetLifeAy()[9]);
             Assert.Null(Play.Active("btn_hero"));
@@ -252,7 +248,7 @@ public class HeroBossTests
             lPlay.ToMainMenu();
             GameInfo.Instance().Stage.GameSocialData.ChallengeScore[0] = 99999;
             lPlay.Do("press btn_challenge", "press btn_hero", "wait 8", "press btn_skip");
-            Fight(lPlay, Ground, () => Score() > 0);
+            Fight(lPlay, Ground, () => Score("Score") > 0);
             Fight(lPlay, () => Play.Tagged("Crop").FirstOrDefault(pC => GameHost.Find<Crop>(pC).GetStatus() == GameData.ActStatus.IDLE), () => lPlay.Host.Panel == 7, 60f);
             Assert.Contains("Music plays Lose (loop)", lPlay.Log);
             Assert.Equal(99999, GameInfo.Instance().Stage.GameSocialData.ChallengeScore[0]);

@@ -211,6 +211,8 @@ public class HeroBossTests
             lPlay.ToMainMenu().Do("press btn_challenge", "press btn_hero", "wait 8");
             Assert.Equal(8, lPlay.Host.Panel);
             lPlay.Do("press btn_skip");
+            // The timed mode starts with no hero charge, so its hero summon button stays hidden.
+            Assert.Contains("no active button btn_hero", lPlay.Do("press btn_hero GameControl"));
             float lStart = Time.time;
             Func<GameObject> lBear = () => Play.Active("Monster4");
             Fight(lPlay, Ground, () => lBear() != null, 40f);

@@ -212,7 +212,10 @@ public class StageTests
             Assert.Equal(6, lPlay.Host.Panel);
             lPlay.Do("press btn_next StageInvest");
             Assert.Single(Play.Tagged("Crop"));
-            HitCrop(lPlay);
+            // The same result screen after a win offers Next again.
+            lPlay.ClearStage();
+            Assert.Equal(0, Play.Part<PackedSprite>("Sum_win_n_lose").Frame);
+            Assert.NotNull(Play.Active("btn_next"));
             lPlay.Do("press btn_home", "wait 8");
             Assert.Equal(2, lPlay.Host.Panel);
         }

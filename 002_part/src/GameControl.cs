@@ -1583,6 +1583,17 @@ public class GameControl : MonoBehaviour
     //Hero 遊戲模式
     private void HeroUpdate()
     {
+        // As in StageUpdate, the Hero summon counts down and ends here, skipping the normal update.
+        if (FUseHero)
+        {
+            FHeroTime -= Time.deltaTime * 1000;
+            if (FHeroTime <= 0.0f)
+            {
+                HeroEnd();
+            }
+            return;
+        }
+
         if((FStatus == GameData.GameStatus.REGAME) || (FStatus == GameData.GameStatus.END))
         {
             return;

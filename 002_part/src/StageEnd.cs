@@ -389,6 +389,8 @@ public class StageEnd : MonoBehaviour
         }
         FIsShowStar = false;
         FShowStarNum = 0;
+        // A reused screen offers Next again; a result below that has no next step hides it.
+        FNextBtn.active = true;
         // Hide every star first, so a reused screen never keeps stars from the previous result.
         for (int i = 0; i < FEndStarAy.Length; i++)
         {

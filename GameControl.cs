@@ -257,8 +257,8 @@ public class GameControl : MonoBehaviour
         if(FGameLifeAy[8] > 0)
         {
             FShield = (GameObject)Instantiate(ShieldPrefab, ShieldPrefab.transform.position, ShieldPrefab.transform.rotation);
-            Shield vSield = FShield.GetComponent<Shield>();
-            vSield.SetData(FGameLifeAy[8]);
+            Shield vShield = FShield.GetComponent<Shield>();
+            vShield.SetData(FGameLifeAy[8]);
            
             AddGameObject(ref FShield);
 
@@ -680,7 +680,7 @@ public class GameControl : MonoBehaviour
                         StartGame();
                         if(FClickRetry)
                         {
-                            GameManager.Instance().SetCamerDepth(300);
+                            GameManager.Instance().SetCameraFarClip(300);
                             FClickRetry = false;
                         }
                     }
@@ -728,7 +728,7 @@ public class GameControl : MonoBehaviour
             if (vBol)
             {
                 vAck = GameInfo.Instance().GetSelSeason();
-                GameManager.Instance().GetScenesMag().SetScence(vAck);
+                GameManager.Instance().GetScenesMag().SetScene(vAck);
             }
         }
         else
@@ -748,7 +748,7 @@ public class GameControl : MonoBehaviour
             // Non-stage modes pick a random season scene from 0 to SEASON_NUMBER - 1.
             vAck = Random.Range(0, GameData.SEASON_NUMBER);
             GameInfo.Instance().SetSelSeason(vAck);
-            GameManager.Instance().GetScenesMag().SetScence(vAck);
+            GameManager.Instance().GetScenesMag().SetScene(vAck);
         }
     }
     
@@ -894,7 +894,7 @@ public class GameControl : MonoBehaviour
             // The background index is offset from PosKind. For example, PosKind 2 selects
             // background 0. Boss and other modes use 4 directly.
             int vNum = FStageData.PosKind - 2;
-            GameManager.Instance().GetScenesMag().SetScenceBack(vNum);
+            GameManager.Instance().GetScenesMag().SetSceneBack(vNum);
             
             SetStageNum();
             SetMonsterNum(0, FStageData.MonsterNum);
@@ -928,7 +928,7 @@ public class GameControl : MonoBehaviour
                 FFlyMonsterNumAy[i] = 0;
             }
 
-            GameManager.Instance().GetScenesMag().SetScenceBack(4);
+            GameManager.Instance().GetScenesMag().SetSceneBack(4);
 
             SetBossMons();
             SetStageNum();
@@ -959,7 +959,7 @@ public class GameControl : MonoBehaviour
                 FFlyMonsterNumAy[i] = 0;
             }
             
-            GameManager.Instance().GetScenesMag().SetScenceBack(4);
+            GameManager.Instance().GetScenesMag().SetSceneBack(4);
             
             SetScoreNum(FGameScore);
         }
@@ -2152,8 +2152,8 @@ public class GameControl : MonoBehaviour
         //護盾存在時 由護盾承受攻擊
         if(pPower > 0 && FGameLifeAy[8] > 0)
         {
-            Shield vSield = FShield.GetComponent<Shield>();
-            vSield.DelLife(pPower);
+            Shield vShield = FShield.GetComponent<Shield>();
+            vShield.DelLife(pPower);
             return;
         }
 
@@ -2347,9 +2347,9 @@ public class GameControl : MonoBehaviour
             {
                 GameManager.Instance().SetMusic(GameData.StageMusicNameAy[GameInfo.Instance().GetSelSeason()]);
             }
-			// The lower camera depth set here is raised back to 300 by Init once the retried game
+			// The lower far clip set here is raised back to 300 by Init once the retried game
 			// starts.
-			GameManager.Instance().SetCamerDepth(150);
+			GameManager.Instance().SetCameraFarClip(150);
             FClickRetry = true;
             DelAllGameObject();
             Init();
@@ -2399,7 +2399,7 @@ public class GameControl : MonoBehaviour
             if(FIsRules)
             {
                 StartGame();
-                GameManager.Instance().SetCamerDepth(300);
+                GameManager.Instance().SetCameraFarClip(300);
             }
         }
     }

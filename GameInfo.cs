@@ -279,8 +279,8 @@ public class GameInfo {
 	/// <summary>
 	/// 設定選擇到哪一關
 	/// </summary>
-	public void SetSelSeason(int pSeaosn) {
-		FSelSeason = pSeaosn;
+	public void SetSelSeason(int pSeason) {
+		FSelSeason = pSeason;
 	}
 	
 	/// <summary>

@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
     private GameObject FCompletedUI;
     private GameObject FStoreUI;
     private GameObject FNewCompletedUI;
-    private GameObject FLoadIngUI;
+    private GameObject FLoadingUI;
     private GameObject FCameraObj;
     private GameObject FShowScoreMag;
     private GameObject FAudioMag;
@@ -538,18 +538,18 @@ public class GameManager : MonoBehaviour
 
         if(DefineCenter.IsXmas())
         {
-            FLoadIngUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Loading_Xmas",typeof(GameObject));        
+            FLoadingUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Loading_Xmas",typeof(GameObject));        
         }
         else if(DefineCenter.IsNewYear())
         {
-            FLoadIngUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Loading_NewYear",typeof(GameObject));       
+            FLoadingUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Loading_NewYear",typeof(GameObject));       
         }
         else
         {
-            FLoadIngUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Loading",typeof(GameObject));        
+            FLoadingUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Loading",typeof(GameObject));        
         }
-        FLoadIngUI = (GameObject)Instantiate(FLoadIngUI);
-        FLoadIngUI.transform.parent = transform;        
+        FLoadingUI = (GameObject)Instantiate(FLoadingUI);
+        FLoadingUI.transform.parent = transform;        
     }
 
     void Awake()
@@ -663,7 +663,7 @@ public class GameManager : MonoBehaviour
         LoadLoadingUI(GameInfo.Instance().Version);
         // The loading screen is created hidden at startup and only shown by WaitAndPlay or
         // LoadLoading.
-        FLoadIngUI.SetActiveRecursively(false);
+        FLoadingUI.SetActiveRecursively(false);
 
 
         FStoreFacade = GetComponent<StoreFacade>() as StoreFacade;        
@@ -712,7 +712,7 @@ public class GameManager : MonoBehaviour
         if(FUIStatus == GameData.GameUIStatus.Logo)
         {
             FBol = true;
-            FLoadIngUI.SetActiveRecursively(true);
+            FLoadingUI.SetActiveRecursively(true);
             // A far clip of 9 limits what the camera draws while the loading UI is up. It is
             // raised again when loading ends.
             FCameraObj.GetComponent<Camera>().farClipPlane = 9f;
@@ -770,7 +770,7 @@ public class GameManager : MonoBehaviour
                 FAudioBtn.SetState(1);   
             }
             ClickWheel(false);
-            FLoadIngUI.SetActiveRecursively(false);
+            FLoadingUI.SetActiveRecursively(false);
             FCameraObj.GetComponent<Camera>().farClipPlane = 150f;
             FSocialMag.Init();
 
@@ -824,7 +824,7 @@ public class GameManager : MonoBehaviour
         System.GC.Collect();
         yield return new WaitForSeconds(1f);
         
-        FLoadIngUI.SetActiveRecursively(false);
+        FLoadingUI.SetActiveRecursively(false);
         if(FGameKind == GameData.GameKind.Stage)
         {
             // A stage-0 level in any season after the first gets a far clip of 300. Every other
@@ -983,13 +983,13 @@ public class GameManager : MonoBehaviour
 
         StartCoroutine(WaitAndPlay(2f));
 
-        if(FLoadIngUI==null)
+        if(FLoadingUI==null)
         {
             LoadLoadingUI(pVersion);
         }
         else
         {  
-            FLoadIngUI.SetActiveRecursively(true);          
+            FLoadingUI.SetActiveRecursively(true);          
             FCameraObj.GetComponent<Camera>().farClipPlane = 9f;
         }
     }
@@ -1580,7 +1580,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void GameEnd(int pKind,int pScore,int pTime,int pPoint,bool pBol)
     {
-        Instance().SetCamerDepth(150);
+        Instance().SetCameraFarClip(150);
         FUIPanelMag.BringIn(7);
         FStageEndUI.GetComponent<StageEnd>().SetEnd(pKind,pScore,pTime,pPoint,pBol);
         // Kinds 0, 10 and 20 play MusicUINameAy[3]. Kinds 1 to 4, 11 and 21 play MusicUINameAy[2].
@@ -1910,10 +1910,7 @@ public class GameManager : MonoBehaviour
         FUIManager.ReplaceCamera(0,FCameraObj.GetComponent<Camera>());
     }
 
-    /// <summary>
-    /// Despite the name, this sets the main camera's far clip plane.
-    /// </summary>
-    public void SetCamerDepth(int pNum)
+    public void SetCameraFarClip(int pNum)
     {
         FCameraObj.GetComponent<Camera>().farClipPlane = (float)pNum;
     }

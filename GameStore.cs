@@ -10,12 +10,12 @@ public class GameStore : MonoBehaviour {
     private UIButton[] FBtnAy = new UIButton[5];
 
     void ClickBuyBtn(IUIObject pObj) {
-        GameManager.Instance().BuyPoint(ChickBtn((UIButton)pObj));    
+        GameManager.Instance().BuyPoint(CheckBtn((UIButton)pObj));    
     }
     /// <summary>
     /// Returns -1 for a button not in FBtnAy, and that value is still passed to BuyPoint.
     /// </summary>
-    private int ChickBtn(UIButton pBtn) {
+    private int CheckBtn(UIButton pBtn) {
        for(int i = 0; i < FBtnAy.Length; ++i) {
            if(FBtnAy[i] == pBtn) {
                return i;    

@@ -44,7 +44,7 @@ public class NYDragon : MonoBehaviour
 	/// Runs from the animation event at the end of the walk clip; picks the next side before hiding
 	/// so the next Walk starts from it.
 	/// </summary>
-	IEnumerator WalkEne()
+	IEnumerator WalkEnd()
     {
 		SetRotation();
 		
@@ -111,9 +111,9 @@ public class NYDragon : MonoBehaviour
         nClip.SetCurve(string.Empty, typeof(Transform), "localPosition.y", cy);
         nClip.SetCurve(string.Empty, typeof(Transform), "localPosition.z", cz);
 		
-        // The event fires at the last frame of the clip and calls WalkEne on this object.
+        // The event fires at the last frame of the clip and calls WalkEnd on this object.
         ae = new AnimationEvent();
-        ae.functionName = "WalkEne";
+        ae.functionName = "WalkEnd";
         ae.time = time;
         nClip.AddEvent(ae);
 		

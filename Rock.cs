@@ -312,7 +312,7 @@ public class Rock : MonoBehaviour
 		}
 	}
 	
-	public void SetScosreLv(int pLv)
+	public void SetScoreLv(int pLv)
 	{
 		FScoreLv = pLv;
 	}

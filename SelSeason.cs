@@ -132,7 +132,7 @@ public class SelSeason : MonoBehaviour
 	/// <summary>
 	/// Touch area in world units. A tap counts only if both mouse down and mouse up fall inside it.
 	/// </summary>
-	bool ChackRange(float pX,float pY)
+	bool CheckRange(float pX,float pY)
 	{
 		if((pX > -3.2f && pX < 3.2f) && (pY > -1.9f && pY < 1.9f))
 			return true;
@@ -143,7 +143,7 @@ public class SelSeason : MonoBehaviour
 	/// <summary>
 	/// Returns FStageNameAy.Length when no name matches, which lies outside FStageAy.
 	/// </summary>
-	int ChackStage(UIButton pObj)
+	int CheckStage(UIButton pObj)
 	{
 		int fIndex = 0;
 		
@@ -158,7 +158,7 @@ public class SelSeason : MonoBehaviour
 		return fIndex;
 	}
 	
-	int ChackHideStage(UIButton pObj)
+	int CheckHideStage(UIButton pObj)
 	{
 		int fIndex = 0;
 		
@@ -225,10 +225,10 @@ public class SelSeason : MonoBehaviour
 					
 					//如果有觸擊螢幕事件
 					if(e.type == EventType.mouseDown)
-						FIsSel = ChackRange(FChkPos.x,FChkPos.y);
+						FIsSel = CheckRange(FChkPos.x,FChkPos.y);
 	
 					//進行選擇的判斷
-	 				if(FIsSel && e.type == EventType.mouseUp && ChackRange(FChkPos.x,FChkPos.y))
+	 				if(FIsSel && e.type == EventType.mouseUp && CheckRange(FChkPos.x,FChkPos.y))
 					{
 						FIsSel = false;
 						LoadStageUI();		
@@ -309,7 +309,7 @@ public class SelSeason : MonoBehaviour
 
 	public void SelStage(IUIObject pObj)
 	{
-		int fStageN = ChackStage((UIButton)pObj);
+		int fStageN = CheckStage((UIButton)pObj);
 
 		//資料存取
 		FData = GameInfo.Instance().Stage.StageDataAy[FSelSeasonNum*10 + fStageN];
@@ -371,7 +371,7 @@ public class SelSeason : MonoBehaviour
 	
 	public void SelHideStage(IUIObject pObj)
 	{
-		int fStageN = ChackHideStage((UIButton)pObj);
+		int fStageN = CheckHideStage((UIButton)pObj);
 
 		//資料存取
 		FHide = GameInfo.Instance().Stage.HideStageAy[FSelSeasonNum*2 + fStageN];

@@ -48,14 +48,14 @@ public class Shield : MonoBehaviour
 		FLife = pLife;
 		
 		//設定透明度
-		SetAlpah();
+		SetAlpha();
 	}
 	
 	//---------------------------------------------------------
 	// 功 用： 設定透明度
-	// 用 法： this . SetAlpah();
+	// 用 法： this . SetAlpha();
 	//---------------------------------------------------------	
-	private void SetAlpah()
+	private void SetAlpha()
 	{
 		//設定透明度
 		FColor.a = (float)FLife/(float)GameData.SHIELD_LV;
@@ -88,7 +88,7 @@ public class Shield : MonoBehaviour
 				FLife = GameData.SHIELD_LV;
 			
 			//設定透明度
-			SetAlpah();
+			SetAlpha();
 		}
 		// The clamped life is reported even when the shield is removed.
 		GameControl.Instance().SetGameLife(8,FLife);

@@ -99,7 +99,7 @@ public class StageInvest : MonoBehaviour
 	// ボタンを押した時
 	private void ClickBtn(IUIObject pObj)
 	{
-		int tNum = ChackClickNum((UIButton)pObj);
+		int tNum = CheckClickNum((UIButton)pObj);
 		// In test mode upgrades cost nothing and skip the skill unlock check; only the per-slot
 		// maximum still applies.
 		if(tNum >= 0 && GameInfo.Instance().FTestGame == true)
@@ -251,7 +251,7 @@ public class StageInvest : MonoBehaviour
 	}
 
 	// クリックしてきたオブジェクトを確認する
-	private int ChackClickNum(UIButton pBtn)
+	private int CheckClickNum(UIButton pBtn)
 	{
 		for(int i = 0; i < FInvestBtnAy.Length; i++)
 		{

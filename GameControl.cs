@@ -579,9 +579,9 @@ public class GameControl : MonoBehaviour
     //取得軌跡長度
     private float GetLineLength(float pX, float pY, float pX2, float pY2)
     {
-        float vPow2 = Mathf.Pow((pX - pX2), 2.0f);
-        float vPow3 = Mathf.Pow((pY - pY2), 2.0f);
-        return Mathf.Sqrt(vPow2 + vPow3);
+        float vPowX = Mathf.Pow((pX - pX2), 2.0f);
+        float vPowY = Mathf.Pow((pY - pY2), 2.0f);
+        return Mathf.Sqrt(vPowX + vPowY);
     }
     
     //繪製軌跡
@@ -1691,15 +1691,15 @@ public class GameControl : MonoBehaviour
     //遊戲BOSS的UI出現
     private void PlayBossUI()
     {
-        int FValue = GameInfo.Instance().GetSelSeason();
+        int vSeason = GameInfo.Instance().GetSelSeason();
         GameManager.Instance().SetCameraMask(19);
         
         // Seasons 0 to 3 use frames of the first boss UI. Higher seasons use the second UI's
         // single animation.
-        if(FValue < 4)
+        if(vSeason < 4)
         {
             FBossUI.SetActiveRecursively(true);
-            FBossUI.transform.Find("Scene_BossUI").GetComponent<PackedSprite>().PlayAnim(FValue);
+            FBossUI.transform.Find("Scene_BossUI").GetComponent<PackedSprite>().PlayAnim(vSeason);
         }
         else
         {

@@ -94,14 +94,14 @@ public class GameInfo {
 		// With no save file, or one that cannot be read, the bundled stage data is loaded and every
 		// result, hidden stage and social entry is reset to zero before use.
 		if (!LLoadData) {
-			TextAsset LPay = (TextAsset)Resources.Load(STAGEDATA_FILENAME , typeof(TextAsset));
-			if (LPay == null) {
+			TextAsset LAsset = (TextAsset)Resources.Load(STAGEDATA_FILENAME , typeof(TextAsset));
+			if (LAsset == null) {
 				Debug.Log("LoadXmlFile Error!");
 				return;
 			}
 			
-			if (LPay != null) {
-				Stage = XmlSL<GameStage>.LoadXmlData(LPay);
+			if (LAsset != null) {
+				Stage = XmlSL<GameStage>.LoadXmlData(LAsset);
 			}
 
 			Stage.BuyPoint = Stage.EncodeValue(0);
@@ -385,13 +385,13 @@ public class GameInfo {
 		
 		GameStage LStageData = new GameStage();;
 		
-		TextAsset LPay = (TextAsset)Resources.Load(STAGEDATA_FILENAME , typeof(TextAsset));
-		if (LPay == null) {
+		TextAsset LAsset = (TextAsset)Resources.Load(STAGEDATA_FILENAME , typeof(TextAsset));
+		if (LAsset == null) {
 			Debug.Log("LoadXmlFile Error!");
 			return;
 		}
 		
-		LStageData = XmlSL<GameStage>.LoadXmlData(LPay);
+		LStageData = XmlSL<GameStage>.LoadXmlData(LAsset);
 		
 		// The default layout from the resource is kept, and the old save's values are copied over
 		// it index by index; slots the old save lacks get zeroed entries.

@@ -499,9 +499,9 @@ public class GameManager : MonoBehaviour
         if(pObj)
         {
             pObj.AddComponent<UIPanel>();
-            UIPanel FUIPanel = (UIPanel)pObj.GetComponent<UIPanel>();
-            FUIPanel.index = pIndex;
-            FUIPanel.deactivateAllOnDismiss=pIsDeAct;
+            UIPanel vUIPanel = (UIPanel)pObj.GetComponent<UIPanel>();
+            vUIPanel.index = pIndex;
+            vUIPanel.deactivateAllOnDismiss=pIsDeAct;
             pObj.transform.parent = FUIPanelMag.transform;
             pObj.SetActiveRecursively(pIsShow);
         }         
@@ -578,36 +578,36 @@ public class GameManager : MonoBehaviour
         // Layout version: 0 for an iPhone-platform screen 1024 pixels wide, 1 for Android, 2 for
         // other iPhone screens and every other platform. It selects the prefab folder through
         // VersionNameAy and the camera framing below.
-        int pIndex = 2;
+        int vIndex = 2;
         if(Application.platform == RuntimePlatform.IPhonePlayer)
         {
             if(Screen.width == 1024)
             {
-                pIndex = 0;
+                vIndex = 0;
             }
             else
             {
-                pIndex = 2;
+                vIndex = 2;
             }
         }
         else if(Application.platform == RuntimePlatform.Android)
         {
-            pIndex = 1;
+            vIndex = 1;
         }
-        GameInfo.Instance().Version = pIndex;        
+        GameInfo.Instance().Version = vIndex;        
 
-        if(pIndex == 0)
+        if(vIndex == 0)
         {
             FCameraObj.transform.position = new Vector3(0,0,0);
             FCameraObj.GetComponent<Camera>().orthographicSize=3.82f;
 
         }
-        else if(pIndex == 1)
+        else if(vIndex == 1)
         {
             FCameraObj.transform.position = new Vector3(0,-0.84f,0);
             FCameraObj.GetComponent<Camera>().orthographicSize=2.97f;
         }
-        else if(pIndex == 2)
+        else if(vIndex == 2)
         {
             FCameraObj.transform.position = new Vector3(0,-0.41f,0);
             FCameraObj.GetComponent<Camera>().orthographicSize=3.39f;
@@ -615,35 +615,35 @@ public class GameManager : MonoBehaviour
 
         // Language index, in the order of the text tables: 0 Chinese, 1 English and the default,
         // 2 Japanese, 3 Korean, 4 simplified Chinese.
-        pIndex = 1;
+        vIndex = 1;
         switch(FEtceteraFacade.CurrentLanguage)
         {
             case EtceteraFacade.SysLanguage.English :
 
-                pIndex = 1;
+                vIndex = 1;
                 break;
             case EtceteraFacade.SysLanguage.Japanese :
 
-                pIndex = 2;
+                vIndex = 2;
                 break;
             case EtceteraFacade.SysLanguage.Chinese :
 
-                pIndex = 0;
+                vIndex = 0;
                 break; 
             case EtceteraFacade.SysLanguage.Korean :
 
-                pIndex = 3;
+                vIndex = 3;
                 break;
             case EtceteraFacade.SysLanguage.ChineseSimple :
 
-                pIndex = 4;
+                vIndex = 4;
                 break;  
             default :
 
-                pIndex = 1;               
+                vIndex = 1;               
                 break;       
         }
-        GameInfo.Instance().Language = pIndex;
+        GameInfo.Instance().Language = vIndex;
         
         // GameKey 1 marks the Lite build and 2 the full build. ShowAdMob hides ads whenever
         // GameKey is 2.
@@ -678,11 +678,11 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
-        bool pBol = false;
+        bool vShowAd = false;
         SetCameraMask(18);
         if(Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            pBol = true;
+            vShowAd = true;
         }
         else if(Application.platform == RuntimePlatform.Android)
         {
@@ -690,9 +690,9 @@ public class GameManager : MonoBehaviour
             // Places the Android banner at the top-right corner.
             FAdMob.X = Screen.width - (int)FAdMob.Width;
             FAdMob.Y = 0;
-            pBol = true;
+            vShowAd = true;
         }
-        if(pBol)
+        if(vShowAd)
         {
             ShowAdMob(true);
         }
@@ -705,13 +705,13 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private IEnumerator WaitAndPlay(float waitTime) 
     {
-        bool FBol = false;
+        bool vIsLogo = false;
         yield return new WaitForSeconds(waitTime);
-        // FBol records that this run began at the logo, so it ends with main-menu setup instead of
+        // vIsLogo records that this run began at the logo, so it ends with main-menu setup instead of
         // starting a game mode.
         if(FUIStatus == GameData.GameUIStatus.Logo)
         {
-            FBol = true;
+            vIsLogo = true;
             FLoadingUI.SetActiveRecursively(true);
             // A far clip of 9 limits what the camera draws while the loading UI is up. It is
             // raised again when loading ends.
@@ -756,7 +756,7 @@ public class GameManager : MonoBehaviour
         yield return Resources.UnloadUnusedAssets().isDone;
         yield return new WaitForSeconds(1f);
 
-        if(FBol)
+        if(vIsLogo)
         {
             SetMusic(GameData.MusicUINameAy[0]);
             FUIManager.enabled=true;
@@ -861,13 +861,13 @@ public class GameManager : MonoBehaviour
                 {
                     // BuyPoint is stored encoded. It is decoded, increased, clamped and encoded
                     // again. For example, 950 held plus a 100-point pack stores 999, not 1050.
-                    int pNum = GameInfo.Instance().Stage.DecodeValue(GameInfo.Instance().Stage.BuyPoint);
-                    pNum = pNum + GameData.BuyPointAy[i];
-                    if(pNum > 999)
+                    int vNum = GameInfo.Instance().Stage.DecodeValue(GameInfo.Instance().Stage.BuyPoint);
+                    vNum = vNum + GameData.BuyPointAy[i];
+                    if(vNum > 999)
                     {
-                        pNum = 999;
+                        vNum = 999;
                     }
-                    GameInfo.Instance().Stage.BuyPoint = GameInfo.Instance().Stage.EncodeValue(pNum);
+                    GameInfo.Instance().Stage.BuyPoint = GameInfo.Instance().Stage.EncodeValue(vNum);
                     GameInfo.Instance().SetGameBuyPoints(GameInfo.Instance().Stage.BuyPoint);
                     if(FStageInvestUI)
                     {
@@ -888,13 +888,13 @@ public class GameManager : MonoBehaviour
             {
                 if(GameData.StorePointAy[i] == productId)
                 {
-                    int pNum = GameInfo.Instance().Stage.DecodeValue(GameInfo.Instance().Stage.BuyPoint);
-                    pNum = pNum + GameData.BuyPointAy[i];
-                    if(pNum > 999)
+                    int vNum = GameInfo.Instance().Stage.DecodeValue(GameInfo.Instance().Stage.BuyPoint);
+                    vNum = vNum + GameData.BuyPointAy[i];
+                    if(vNum > 999)
                     {
-                        pNum = 999;
+                        vNum = 999;
                     }
-                    GameInfo.Instance().Stage.BuyPoint = GameInfo.Instance().Stage.EncodeValue(pNum);
+                    GameInfo.Instance().Stage.BuyPoint = GameInfo.Instance().Stage.EncodeValue(vNum);
                     GameInfo.Instance().SetGameBuyPoints(GameInfo.Instance().Stage.BuyPoint);
                     if(FStageInvestUI)
                     {
@@ -967,7 +967,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void LoadLoading()
     {
-        int pVersion = GameInfo.Instance().Version;
+        int vVersion = GameInfo.Instance().Version;
         switch(FUIStatus)
         {
             case GameData.GameUIStatus.Main :
@@ -985,7 +985,7 @@ public class GameManager : MonoBehaviour
 
         if(FLoadingUI==null)
         {
-            LoadLoadingUI(pVersion);
+            LoadLoadingUI(vVersion);
         }
         else
         {  
@@ -1010,19 +1010,19 @@ public class GameManager : MonoBehaviour
         FUIPanelMag.deactivateAllButInitialAtStart=true;
         FUIPanelMag.gameObject.layer = 18;
 
-        int pVersion = GameInfo.Instance().Version;
+        int vVersion = GameInfo.Instance().Version;
         
         if(DefineCenter.IsNewYear())
         {
-            FMainUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Main_NewYear",typeof(GameObject));        
+            FMainUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/Main_NewYear",typeof(GameObject));        
         }
         else if(DefineCenter.IsXmas())
         {
-            FMainUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Main_Xmas",typeof(GameObject));        
+            FMainUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/Main_Xmas",typeof(GameObject));        
         }
         else
         {
-            FMainUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Main",typeof(GameObject));        
+            FMainUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/Main",typeof(GameObject));        
         }
         FMainUI = (GameObject)Instantiate(FMainUI);
         if(DefineCenter.IsXmas())
@@ -1043,15 +1043,15 @@ public class GameManager : MonoBehaviour
         
 
         // Button paths differ per layout version, matching the version index set in Awake.
-        if(pVersion == 0)
+        if(vVersion == 0)
         {
             FObj = FMainUI.transform.Find("btn_play").gameObject;
         }
-        else if(pVersion == 1)
+        else if(vVersion == 1)
         {
             FObj = FMainUI.transform.Find("btn_play_Andriod/btn_play").gameObject;
         }
-        else if(pVersion == 2)
+        else if(vVersion == 2)
         {
             FObj = FMainUI.transform.Find("Opening_Logo_iphone/btn_play").gameObject;
         }
@@ -1059,15 +1059,15 @@ public class GameManager : MonoBehaviour
         FBtn.scriptWithMethodToInvoke = this;
         FBtn.methodToInvoke = "MainPlay";
 
-        if(pVersion == 0)
+        if(vVersion == 0)
         {
             FObj = FMainUI.transform.Find("btn_challenge").gameObject;
         }
-        else if(pVersion == 1)
+        else if(vVersion == 1)
         {
             FObj = FMainUI.transform.Find("btn_play_Andriod/btn_challenge").gameObject;
         }
-        else if(pVersion == 2)
+        else if(vVersion == 2)
         {
             FObj = FMainUI.transform.Find("Opening_Logo_iphone/btn_challenge").gameObject;
         }
@@ -1075,15 +1075,15 @@ public class GameManager : MonoBehaviour
         FBtn.scriptWithMethodToInvoke = this;
         FBtn.methodToInvoke = "MainChallenge";
         
-        if(pVersion == 0)
+        if(vVersion == 0)
         {
             FObj = FMainUI.transform.Find("btn_moregame").gameObject;
         }
-        else if(pVersion == 1)
+        else if(vVersion == 1)
         {
             FObj = FMainUI.transform.Find("btn_play_Andriod/btn_moregame").gameObject;
         }
-        else if(pVersion == 2)
+        else if(vVersion == 2)
         {
             FObj = FMainUI.transform.Find("Opening_Logo_iphone/btn_moregame").gameObject;
         }
@@ -1130,11 +1130,11 @@ public class GameManager : MonoBehaviour
         FBtn.methodToInvoke = "ClickFlower";
         FObj.active = (Application.platform == RuntimePlatform.IPhonePlayer);
 
-        FPrologueUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Prologue",typeof(GameObject));        
+        FPrologueUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/Prologue",typeof(GameObject));        
         FPrologueUI = (GameObject)Instantiate(FPrologueUI);
         SetPanel(FPrologueUI, 1, true, false);
 
-        FSelSeasonUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/SelSeason",typeof(GameObject));
+        FSelSeasonUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/SelSeason",typeof(GameObject));
         FSelSeasonUI = (GameObject)Instantiate(FSelSeasonUI);
 
         FObj = FSelSeasonUI.transform.Find("SS_return").gameObject;
@@ -1154,7 +1154,7 @@ public class GameManager : MonoBehaviour
 
         SetPanel(FSelSeasonUI, 2, true, false);
 
-        FSelStageUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/SelStage",typeof(GameObject));
+        FSelStageUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/SelStage",typeof(GameObject));
         FSelStageUI = (GameObject)Instantiate(FSelStageUI);
 
         FObj = FSelStageUI.transform.Find("ST_return").gameObject;
@@ -1177,7 +1177,7 @@ public class GameManager : MonoBehaviour
         }
         SetPanel(FSelStageUI, 3, true, false);
 
-        FSelModeUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/SelMode",typeof(GameObject)); 
+        FSelModeUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/SelMode",typeof(GameObject)); 
         FSelModeUI = (GameObject)Instantiate(FSelModeUI);
 
         FObj = FSelModeUI.transform.Find("btn_return").gameObject;
@@ -1203,7 +1203,7 @@ public class GameManager : MonoBehaviour
 
         // The rules prefab name ends with the language index, for example StageRules_0 for
         // English.
-        FStageRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageRules_" + GameInfo.Instance().Language,typeof(GameObject));
+        FStageRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageRules_" + GameInfo.Instance().Language,typeof(GameObject));
         FStageRulesUI = (GameObject)Instantiate(FStageRulesUI);
 
         FObj = FStageRulesUI.transform.Find("btn_skip").gameObject;
@@ -1243,15 +1243,15 @@ public class GameManager : MonoBehaviour
         FUIPanelMag.deactivateAllButInitialAtStart=true;
 
 
-        int pVersion = GameInfo.Instance().Version;
-        FStagePlayUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StagePlay",typeof(GameObject));
+        int vVersion = GameInfo.Instance().Version;
+        FStagePlayUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StagePlay",typeof(GameObject));
         FStagePlayUI = (GameObject)Instantiate(FStagePlayUI);
         // Stage ids are 4 play, 5 pause, 6 invest, 7 end, 8 rules, 10 challenge, 11 add item, 12
         // add monster, 13 water rules, 14 harvest rules, 15 completed, 16 store and 17 new
         // completed.
         SetPanel(FStagePlayUI, 4, true, false);
 
-        FStagePauseUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StagePause",typeof(GameObject));
+        FStagePauseUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StagePause",typeof(GameObject));
         FStagePauseUI = (GameObject)Instantiate(FStagePauseUI);
 
         FObj = FStagePauseUI.transform.Find("SP_return").gameObject;
@@ -1270,7 +1270,7 @@ public class GameManager : MonoBehaviour
         FBtn.methodToInvoke = "PauseHome";
         SetPanel(FStagePauseUI, 5, true, false);
 
-        FStageInvestUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageInvest",typeof(GameObject));
+        FStageInvestUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageInvest",typeof(GameObject));
         FStageInvestUI = (GameObject)Instantiate(FStageInvestUI);
 
         FStageInvestUI.transform.Find("Stage_words").GetComponent<PackedSprite>().PlayAnim(GameInfo.Instance().Language);
@@ -1282,11 +1282,11 @@ public class GameManager : MonoBehaviour
         SetPanel(FStageInvestUI, 6, true, false);
 
 
-        FStageEndUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageEnd",typeof(GameObject));
+        FStageEndUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageEnd",typeof(GameObject));
         FStageEndUI = (GameObject)Instantiate(FStageEndUI);
         SetPanel(FStageEndUI, 7, true, false);
 
-        FStageRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageRules_" + GameInfo.Instance().Language,typeof(GameObject));
+        FStageRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageRules_" + GameInfo.Instance().Language,typeof(GameObject));
         FStageRulesUI = (GameObject)Instantiate(FStageRulesUI);
 
         FObj = FStageRulesUI.transform.Find("btn_skip").gameObject;
@@ -1296,11 +1296,11 @@ public class GameManager : MonoBehaviour
 
         SetPanel(FStageRulesUI, 8, true, false);
 
-        FStageChallenge = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageChallenge",typeof(GameObject));
+        FStageChallenge = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageChallenge",typeof(GameObject));
         FStageChallenge = (GameObject)Instantiate(FStageChallenge);
         SetPanel(FStageChallenge, 10, true, false);
 
-        FStageAddItem = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageAddItem",typeof(GameObject));
+        FStageAddItem = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageAddItem",typeof(GameObject));
         FStageAddItem = (GameObject)Instantiate(FStageAddItem);
 
         FObj = FStageAddItem.transform.Find("btn_yes").gameObject;
@@ -1310,7 +1310,7 @@ public class GameManager : MonoBehaviour
         
         SetPanel(FStageAddItem, 11, true, false);
 
-        FStageAddMonster = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/StageAddMonster",typeof(GameObject));
+        FStageAddMonster = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/StageAddMonster",typeof(GameObject));
         FStageAddMonster = (GameObject)Instantiate(FStageAddMonster);
 
         FObj = FStageAddMonster.transform.Find("btn_yes").gameObject;
@@ -1320,7 +1320,7 @@ public class GameManager : MonoBehaviour
         
         SetPanel(FStageAddMonster, 12, true, false);
 
-        FWaterRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/WaterRules",typeof(GameObject));
+        FWaterRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/WaterRules",typeof(GameObject));
         FWaterRulesUI = (GameObject)Instantiate(FWaterRulesUI);
 
         FObj = FWaterRulesUI.transform.Find("btn_skip").gameObject;
@@ -1330,7 +1330,7 @@ public class GameManager : MonoBehaviour
         
         SetPanel(FWaterRulesUI, 13, true, false);
 
-        FHarvestRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/HarvestRules",typeof(GameObject));
+        FHarvestRulesUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/HarvestRules",typeof(GameObject));
         FHarvestRulesUI = (GameObject)Instantiate(FHarvestRulesUI);
 
         FObj = FHarvestRulesUI.transform.Find("btn_skip").gameObject;
@@ -1340,7 +1340,7 @@ public class GameManager : MonoBehaviour
         SetPanel(FHarvestRulesUI, 14, true, false);
 
 
-        FCompletedUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Completed",typeof(GameObject));
+        FCompletedUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/Completed",typeof(GameObject));
         FCompletedUI = (GameObject)Instantiate(FCompletedUI);
 
         FObj = FCompletedUI.transform.Find("btn_next").gameObject;
@@ -1349,7 +1349,7 @@ public class GameManager : MonoBehaviour
         FBtn.methodToInvoke = "CompletedNext";       
         SetPanel(FCompletedUI, 15, true, false);
         
-        FStoreUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/Store",typeof(GameObject));
+        FStoreUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/Store",typeof(GameObject));
         FStoreUI = (GameObject)Instantiate(FStoreUI);
 
         FObj = FStoreUI.transform.Find("btn_return").gameObject;
@@ -1358,7 +1358,7 @@ public class GameManager : MonoBehaviour
         FBtn.methodToInvoke = "StoreReturn";        
         SetPanel(FStoreUI, 16, true, false);
 
-        FNewCompletedUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[pVersion] + "/NewCompleted",typeof(GameObject));
+        FNewCompletedUI = (GameObject) Resources.Load("1.Prefabs/GameUI/" + GameData.VersionNameAy[vVersion] + "/NewCompleted",typeof(GameObject));
         FNewCompletedUI = (GameObject)Instantiate(FNewCompletedUI);
 
         FObj = FNewCompletedUI.transform.Find("btn_next").gameObject;

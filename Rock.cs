@@ -74,15 +74,15 @@ public class Rock : MonoBehaviour
 			} else {
 				// A positive result means the monster lives on. -10 means the rock is deflected
 				// and keeps flying. Anything else is a kill.
-				int stickFlag = monster.GetLife(true, FPower);
-				if ( stickFlag > 0 ) {
+				int life = monster.GetLife(true, FPower);
+				if ( life > 0 ) {
 					Death();
 					monster.SetActStatus(GameData.ActStatus.DAMAGE);
 					
 					if ( monster.GetKind() >= 10 ) {
 						GameControl.Instance().AddScore(1, (int)(monster.Data.Score * GameData.ScoreRange[FScoreLv]), monster.transform.position);
 					}
-				} else if ( stickFlag == -10 ) {
+				} else if ( life == -10 ) {
 					GameManager.Instance().SetAudio("6046");
 					
 					// Both branches send the rock to Layer09 and pause it; Update wakes it and

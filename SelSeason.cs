@@ -437,13 +437,13 @@ public class SelSeason : MonoBehaviour
 		GameInfo.Instance().SetSelSeason(FSelSeasonNum);
 		
 		//讀取該季數據
-		int fSeasonNum = GameInfo.Instance().GetSeasonStar(FSelSeasonNum);
+		int fSeasonStar = GameInfo.Instance().GetSeasonStar(FSelSeasonNum);
 		//設定左右按鈕狀態
 		SetSelBtn();
 		
 		//陳現分數
-		FSeasonPicAy[FSelSeasonNum].transform.Find("SS_UI").transform.Find("SS_UI_Num_02").GetComponent<PackedSprite>().PlayAnim(fSeasonNum%10);
-		FSeasonPicAy[FSelSeasonNum].transform.Find("SS_UI").transform.Find("SS_UI_Num_01").GetComponent<PackedSprite>().PlayAnim((fSeasonNum/10)%10);
+		FSeasonPicAy[FSelSeasonNum].transform.Find("SS_UI").transform.Find("SS_UI_Num_02").GetComponent<PackedSprite>().PlayAnim(fSeasonStar%10);
+		FSeasonPicAy[FSelSeasonNum].transform.Find("SS_UI").transform.Find("SS_UI_Num_01").GetComponent<PackedSprite>().PlayAnim((fSeasonStar/10)%10);
 	}
 	
 	//儲存與讀取關資料

@@ -31,7 +31,7 @@ public class ShowScore : MonoBehaviour {
 	private AnimationCurve curveZ;
 	private AnimationCurve curveSx;
 	private AnimationCurve curveSy;
-	private AnimationEvent animationPickupEvent;
+	private AnimationEvent animationEndEvent;
 	
 	IEnumerator AllEnd()
 	{
@@ -133,12 +133,12 @@ public class ShowScore : MonoBehaviour {
 				clip.SetCurve(string.Empty,typeof(Transform), "localPosition.y", curveY);	
 				clip.SetCurve(string.Empty,typeof(Transform), "localPosition.z", curveZ);
 				//設定結束動畫事件
-				animationPickupEvent = new AnimationEvent();
-				animationPickupEvent.functionName = ONE_EVENT;	
-				animationPickupEvent.time = mTime;
+				animationEndEvent = new AnimationEvent();
+				animationEndEvent.functionName = ONE_EVENT;	
+				animationEndEvent.time = mTime;
 				// The end event fires at the clip's last moment and deactivates the object, which
 				// frees it for the pool.
-				clip.AddEvent(animationPickupEvent);
+				clip.AddEvent(animationEndEvent);
 				//放入做好的動畫
 				FAni.AddClip(clip,SHOW);
 				//播放動畫
@@ -171,10 +171,10 @@ public class ShowScore : MonoBehaviour {
 				clip.SetCurve(string.Empty,typeof(Transform), "localScale.x", curveSx);
 				clip.SetCurve(string.Empty,typeof(Transform), "localScale.y", curveSy);
 				//設定結束動畫事件
-				animationPickupEvent = new AnimationEvent();
-				animationPickupEvent.functionName = ALL_EVENT;	
-				animationPickupEvent.time = mTime;
-				clip.AddEvent(animationPickupEvent);
+				animationEndEvent = new AnimationEvent();
+				animationEndEvent.functionName = ALL_EVENT;	
+				animationEndEvent.time = mTime;
+				clip.AddEvent(animationEndEvent);
 				//放入做好的動畫
 				FAni.AddClip(clip,SHOW);
 				//播放動畫

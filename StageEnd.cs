@@ -11,7 +11,7 @@ public class StageEnd : MonoBehaviour
     /// <summary>
     /// Scratch digit reused by the Set*Num methods; holds no state between calls.
     /// </summary>
-    private int FKind;
+    private int FDigit;
     /// <summary>
     /// Result kind last passed to SetEnd; ClickNext branches on it, so it must be set before Next
     /// can be pressed.
@@ -221,11 +221,11 @@ public class StageEnd : MonoBehaviour
     {
         // Peel decimal digits off the low end. Example: 1234 over five sprites gives 4,3,2,1,0.
         // Digits above the fifth are dropped.
-        FKind = 0;
+        FDigit = 0;
         for (int i = 0; i < FScoreNumNameAy.Length; i++)
         {
-            FKind = pScore % 10;
-            FEndScoreNumAy[i].PlayAnim(FKind);
+            FDigit = pScore % 10;
+            FEndScoreNumAy[i].PlayAnim(FDigit);
             pScore /= 10;
         }
     }
@@ -233,11 +233,11 @@ public class StageEnd : MonoBehaviour
     // 時間表示変更
     private void SetTimeNum(int pTime)
     {
-        FKind = 0;
+        FDigit = 0;
         for (int i = 0; i < FEndTimeNumAy.Length; i++)
         {
-            FKind = pTime % 10;
-            FEndTimeNumAy[i].PlayAnim(FKind);
+            FDigit = pTime % 10;
+            FEndTimeNumAy[i].PlayAnim(FDigit);
             pTime /= 10;
         }
     }
@@ -245,11 +245,11 @@ public class StageEnd : MonoBehaviour
     // ポイント表示変更
     private void SetPointNum(int pPoint)
     {
-        FKind = 0;
+        FDigit = 0;
         for (int i = 0; i < FEndPointNumAy.Length; i++)
         {
-            FKind = pPoint % 10;
-            FEndPointNumAy[i].PlayAnim(FKind);
+            FDigit = pPoint % 10;
+            FEndPointNumAy[i].PlayAnim(FDigit);
             pPoint /= 10;
         }
     }

@@ -79,19 +79,19 @@ public class StageInvest : MonoBehaviour
 	{
 		// Three digits, lowest first: anything above 999 shows only its last three digits.
 		int tPoint = GameInfo.Instance ().Stage.DecodeValue (FPoint);
-		int tKind = 0;
+		int tDigit = 0;
 		for(int i = 0; i < FPointNumAy.Length; i++)
 		{
-			tKind = tPoint % 10;
-			FPointNumAy[i].PlayAnim(tKind);
+			tDigit = tPoint % 10;
+			FPointNumAy[i].PlayAnim(tDigit);
 			tPoint /= 10;
 		}
 		tPoint = GameInfo.Instance ().Stage.DecodeValue (FBuyPoint);
-		tKind = 0;
+		tDigit = 0;
 		for(int i = 0; i < FBuyPointNumAy.Length; i++)
 		{
-			tKind = tPoint % 10;
-			FBuyPointNumAy[i].PlayAnim(tKind);
+			tDigit = tPoint % 10;
+			FBuyPointNumAy[i].PlayAnim(tDigit);
 			tPoint /= 10;
 		}
 	}

@@ -65,7 +65,7 @@ public class Crop : MonoBehaviour
 	//顯示生命
 	private void ShowLife()
 	{
-		FLifeBar.SetLife((float)FLife / (float)GameData.CROP_MAXLIFE);
+		FLifeBar.SetLife((float)FLife / GameData.CROP_MAXLIFE);
 		// Frame 0 full, 1 hurt, 2 gone, as the invest screen shows crops.
 		if (FLife >= GameData.CROP_MAXLIFE)
 		{

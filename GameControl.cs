@@ -893,8 +893,7 @@ public class GameControl : MonoBehaviour
             
             // The background index is offset from PosKind. For example, PosKind 2 selects
             // background 0. Boss and other modes use 4 directly.
-            int vNum = FStageData.PosKind - 2;
-            GameManager.Instance().GetScenesMag().SetSceneBack(vNum);
+            GameManager.Instance().GetScenesMag().SetSceneBack(FStageData.PosKind - 2);
             
             SetStageNum();
             SetMonsterNum(0, FStageData.MonsterNum);
@@ -1294,7 +1293,7 @@ public class GameControl : MonoBehaviour
                     for (int i = 1; i <= 4; i++)
                     {
                         vValue = "Xmas_snowflake0" + i;
-                        vObj = ((Transform)FHero.transform.Find(FHeroAniNameAy_XmasStar[j])).transform.FindChild(vValue).gameObject;
+                        vObj = FHero.transform.Find(FHeroAniNameAy_XmasStar[j]).transform.FindChild(vValue).gameObject;
                         vAni = vObj.GetComponent<Animation>();
                         foreach (AnimationState vAs in vAni)
                         {
@@ -1315,7 +1314,7 @@ public class GameControl : MonoBehaviour
                         {
                             vValue = "Xmas_spot0" + i;
                         }
-                        vObj = ((Transform)FHero.transform.Find(FHeroAniNameAy_XmasStar[j])).transform.FindChild(vValue).gameObject;
+                        vObj = FHero.transform.Find(FHeroAniNameAy_XmasStar[j]).transform.FindChild(vValue).gameObject;
                         vAni = vObj.GetComponent<Animation>();
                         foreach (AnimationState vAs in vAni)
                         {

@@ -167,17 +167,17 @@ public class GameInfo {
 			}
 		}
 
-		FGameSkill[0] = (Stage.StageDataAy[2].IsOpen && (Stage.StageDataAy[2].MaxScore > 0)) ? true : false;
-		FGameSkill[1] = (Stage.StageDataAy[2].IsOpen && (Stage.StageDataAy[2].MaxScore > 0)) ? true : false;
-		FGameSkill[2] = (Stage.StageDataAy[3].IsOpen && (Stage.StageDataAy[3].MaxScore > 0)) ? true : false;
-		FGameSkill[3] = (Stage.StageDataAy[6].IsOpen && (Stage.StageDataAy[6].MaxScore > 0)) ? true : false;
-		FGameNewMonster[0] = (Stage.StageDataAy[0].MaxScore > 0) ? true : false;
-		FGameNewMonster[1] = (Stage.StageDataAy[4].MaxScore > 0) ? true : false;
-		FGameNewMonster[2] = (Stage.StageDataAy[2].MaxScore > 0) ? true : false;
-		FGameNewMonster[3] = (Stage.StageDataAy[3].MaxScore > 0) ? true : false;
-		FGameNewMonster[4] = (Stage.StageDataAy[23].MaxScore > 0) ? true : false;
-		FGameNewMonster[5] = (Stage.StageDataAy[33].MaxScore > 0) ? true : false;
-		FGameNewMonster[6] = (Stage.StageDataAy[13].MaxScore > 0) ? true : false;
+		FGameSkill[0] = Stage.StageDataAy[2].IsOpen && (Stage.StageDataAy[2].MaxScore > 0);
+		FGameSkill[1] = Stage.StageDataAy[2].IsOpen && (Stage.StageDataAy[2].MaxScore > 0);
+		FGameSkill[2] = Stage.StageDataAy[3].IsOpen && (Stage.StageDataAy[3].MaxScore > 0);
+		FGameSkill[3] = Stage.StageDataAy[6].IsOpen && (Stage.StageDataAy[6].MaxScore > 0);
+		FGameNewMonster[0] = Stage.StageDataAy[0].MaxScore > 0;
+		FGameNewMonster[1] = Stage.StageDataAy[4].MaxScore > 0;
+		FGameNewMonster[2] = Stage.StageDataAy[2].MaxScore > 0;
+		FGameNewMonster[3] = Stage.StageDataAy[3].MaxScore > 0;
+		FGameNewMonster[4] = Stage.StageDataAy[23].MaxScore > 0;
+		FGameNewMonster[5] = Stage.StageDataAy[33].MaxScore > 0;
+		FGameNewMonster[6] = Stage.StageDataAy[13].MaxScore > 0;
 	}
 	
 	/// <summary>
@@ -224,13 +224,13 @@ public class GameInfo {
 		Instance().Stage.GameSocialData.AllStarNum = LB;
 		Instance().Stage.GameSocialData.ThreeStarNum = LStarSum;
 		
-		FGameNewMonster[0] = (Stage.StageDataAy[0].MaxScore > 0) ? true : false;
-		FGameNewMonster[1] = (Stage.StageDataAy[4].MaxScore > 0) ? true : false;
-		FGameNewMonster[2] = (Stage.StageDataAy[2].MaxScore > 0) ? true : false;
-		FGameNewMonster[3] = (Stage.StageDataAy[3].MaxScore > 0) ? true : false;
-		FGameNewMonster[4] = (Stage.StageDataAy[23].MaxScore > 0) ? true : false;
-		FGameNewMonster[5] = (Stage.StageDataAy[33].MaxScore > 0) ? true : false;
-		FGameNewMonster[6] = (Stage.StageDataAy[13].MaxScore > 0) ? true : false;
+		FGameNewMonster[0] = Stage.StageDataAy[0].MaxScore > 0;
+		FGameNewMonster[1] = Stage.StageDataAy[4].MaxScore > 0;
+		FGameNewMonster[2] = Stage.StageDataAy[2].MaxScore > 0;
+		FGameNewMonster[3] = Stage.StageDataAy[3].MaxScore > 0;
+		FGameNewMonster[4] = Stage.StageDataAy[23].MaxScore > 0;
+		FGameNewMonster[5] = Stage.StageDataAy[33].MaxScore > 0;
+		FGameNewMonster[6] = Stage.StageDataAy[13].MaxScore > 0;
 	}
 	
 	/// <summary>
@@ -383,7 +383,7 @@ public class GameInfo {
 	private void DoChangeValue() {
 		Debug.Log("ChangeValue");
 		
-		GameStage LStageData = new GameStage();;
+		GameStage LStageData = new GameStage();
 		
 		TextAsset LAsset = (TextAsset)Resources.Load(STAGEDATA_FILENAME , typeof(TextAsset));
 		if (LAsset == null) {

@@ -320,12 +320,12 @@ public class GameManager : MonoBehaviour
 
     void SelStage(IUIObject pObj)
     {
-        FSelSeasonUI.GetComponent<SelSeason>().SelStage((UIButton)pObj);
+        FSelSeasonUI.GetComponent<SelSeason>().SelStage(pObj);
     }
 
     void SelHideStage(IUIObject pObj)
     {
-        FSelSeasonUI.GetComponent<SelSeason>().SelHideStage((UIButton)pObj);       
+        FSelSeasonUI.GetComponent<SelSeason>().SelHideStage(pObj);       
     }
     
     void PauseReturn()
@@ -499,7 +499,7 @@ public class GameManager : MonoBehaviour
         if(pObj)
         {
             pObj.AddComponent<UIPanel>();
-            UIPanel vUIPanel = (UIPanel)pObj.GetComponent<UIPanel>();
+            UIPanel vUIPanel = pObj.GetComponent<UIPanel>();
             vUIPanel.index = pIndex;
             vUIPanel.deactivateAllOnDismiss=pIsDeAct;
             pObj.transform.parent = FUIPanelMag.transform;
@@ -562,10 +562,10 @@ public class GameManager : MonoBehaviour
         GameInfo.DoInitialize();
         GameInfo.Instance().Load();
     
-        FSocialMag = GetComponent<SocialManager>() as SocialManager;
-        FAdMob = GetComponent<AdFacade>() as AdFacade;
-        FCGFacebook = GetComponent<CGFacebook>() as CGFacebook;  
-        FEtceteraFacade = GetComponent<EtceteraFacade>() as EtceteraFacade;
+        FSocialMag = GetComponent<SocialManager>();
+        FAdMob = GetComponent<AdFacade>();
+        FCGFacebook = GetComponent<CGFacebook>();  
+        FEtceteraFacade = GetComponent<EtceteraFacade>();
 
         GameSocia.DoInitialize(ref FSocialMag,ref FCGFacebook);
 
@@ -658,7 +658,7 @@ public class GameManager : MonoBehaviour
 
 
 
-        FUIManager = GetComponent<UIManager>() as UIManager;
+        FUIManager = GetComponent<UIManager>();
 
         LoadLoadingUI(GameInfo.Instance().Version);
         // The loading screen is created hidden at startup and only shown by WaitAndPlay or
@@ -666,7 +666,7 @@ public class GameManager : MonoBehaviour
         FLoadingUI.SetActiveRecursively(false);
 
 
-        FStoreFacade = GetComponent<StoreFacade>() as StoreFacade;        
+        FStoreFacade = GetComponent<StoreFacade>();        
 		// Purchase results arrive through these events, not as return values from PurchaseProduct.
 		FStoreFacade.PurchaseSucceededEvent += OnBuyStageSucceeded;
 		FStoreFacade.PurchaseCanceledEvent += OnBuyStageCanceled;
@@ -1006,7 +1006,7 @@ public class GameManager : MonoBehaviour
         }
 
         FObj = GameObject.Find("UIPanelManager");
-        FUIPanelMag = FObj.AddComponent<UIPanelManager>() as UIPanelManager;
+        FUIPanelMag = FObj.AddComponent<UIPanelManager>();
         FUIPanelMag.deactivateAllButInitialAtStart=true;
         FUIPanelMag.gameObject.layer = 18;
 
@@ -1092,7 +1092,7 @@ public class GameManager : MonoBehaviour
         FBtn.methodToInvoke = "MainMoreGame";
 
         FObj = FMainUI.transform.Find("btn_audio").gameObject;
-        FAudioBtn = (UIStateToggleBtn)FObj.GetComponent<UIStateToggleBtn>();
+        FAudioBtn = FObj.GetComponent<UIStateToggleBtn>();
         FAudioBtn.scriptWithMethodToInvoke = this;
         FAudioBtn.methodToInvoke = "MainAudio";
 
@@ -1239,7 +1239,7 @@ public class GameManager : MonoBehaviour
         }
 
         FObj = GameObject.Find("UIPanelManager");
-        FUIPanelMag = FObj.AddComponent<UIPanelManager>() as UIPanelManager;
+        FUIPanelMag = FObj.AddComponent<UIPanelManager>();
         FUIPanelMag.deactivateAllButInitialAtStart=true;
 
 
@@ -1912,7 +1912,7 @@ public class GameManager : MonoBehaviour
 
     public void SetCameraFarClip(int pNum)
     {
-        FCameraObj.GetComponent<Camera>().farClipPlane = (float)pNum;
+        FCameraObj.GetComponent<Camera>().farClipPlane = pNum;
     }
 
     public ScenesMag GetScenesMag()

@@ -189,8 +189,6 @@ public class Monster : MonoBehaviour {
 		case 12:
 			FSkillObj = transform.Find("VFX_leaf").gameObject;
 			FSkillPos = transform.position;
-			FSkillPos.x = FSkillPos.x;
-			FSkillPos.y = FSkillPos.y;
 			FSkillPos.z += -0.10F;
 			FSkillObj.transform.position = FSkillPos;
 			FSkillObj.GetComponent<PackedSprite>().Hide(false);
@@ -257,8 +255,7 @@ public class Monster : MonoBehaviour {
 
 		//Check existing animation
 		if (FAni.GetClip(SKILL_CLIP) != null) {
-			AnimationClip lAni = FAni.GetClip(SKILL_CLIP);
-			Destroy(lAni);
+			Destroy(FAni.GetClip(SKILL_CLIP));
 			FAni.RemoveClip(SKILL_CLIP);
 		}
 		
@@ -959,8 +956,7 @@ public class Monster : MonoBehaviour {
 		
 		//Check existing animation
 		if (FAni.GetClip(WALK_CLIP) != null) {
-			AnimationClip lAni = FAni.GetClip(WALK_CLIP);
-			Destroy(lAni);
+			Destroy(FAni.GetClip(WALK_CLIP));
 			FAni.RemoveClip(WALK_CLIP);
 		}
 		
@@ -1012,8 +1008,7 @@ public class Monster : MonoBehaviour {
 				// The umbrella dodge applies only to kinds 0 and 1 that are still alive, and only
 				// from stage 5 on.
 				if (Data.Life > 0 && GameInfo.Instance().GetSelStage() >= 5) {
-					bool lCheck = UnityEngine.Random.Range(0, 100) < GameData.MonsterUseSkillValue;
-					if (lCheck) {
+					if (UnityEngine.Random.Range(0, 100) < GameData.MonsterUseSkillValue) {
 						SetActStatus(GameData.ActStatus.SKILL);
 						// A return of -10 means the hit was dodged with the umbrella, and
 						// Data.Life is left unchanged.

@@ -451,7 +451,7 @@ public class SelSeason : MonoBehaviour
 	{
 		//儲存與讀取關數據
 		bool IsStar = false;
-		int fStar = 0,fTotalStar = 0,fTotalFlower = 0;
+		int fTotalStar = 0,fTotalFlower = 0;
 		GameObject fLock = null;
 		
 		//顯示當季關卡資料
@@ -499,7 +499,7 @@ public class SelSeason : MonoBehaviour
 			{
 				// A star is earned only when the score is strictly greater than that star's
 				// threshold.
-				IsStar = (FInfo.GameScore > FData.StartAy[fJ]) ? true : false;
+				IsStar = FInfo.GameScore > FData.StartAy[fJ];
 				
 				fLock = FStageAy[fI].transform.Find(FStarNameAy[fJ]).gameObject;
 				fLock.GetComponent<PackedSprite>().Hide(!IsStar);
@@ -564,7 +564,6 @@ public class SelSeason : MonoBehaviour
 			{
 				case 0:
 					//陳現分數(A型)
-					fTotalStar = fTotalStar;
 					break;
 				case 1:
 					//陳現分數(B型)

@@ -58,7 +58,7 @@ public class Shield : MonoBehaviour
 	private void SetAlpha()
 	{
 		//設定透明度
-		FColor.a = (float)FLife/(float)GameData.SHIELD_LV;
+		FColor.a = (float)FLife/GameData.SHIELD_LV;
 		
 		//設定元件的顏色
 		FPackedSprite.SetColor(FColor);

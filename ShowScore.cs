@@ -110,8 +110,7 @@ public class ShowScore : MonoBehaviour {
 		{
 			case 1:
 				// Centres the number. For example, with 3 digits the offset is (5-4)*0.2 = 0.2.
-				float fTmp = (5-(++FCount))*W;
-				pPos.x += fTmp;
+				pPos.x += (5-(++FCount))*W;
 				pPos.z = 199f;
 				//--------------------------------------------
 				transform.localScale = FScale;
@@ -146,8 +145,7 @@ public class ShowScore : MonoBehaviour {
 				Destroy(clip);
 				break;
 			case 2:
-				float fTmp2 = (5-(++FCount))*W;
-				pPos.x += fTmp2;
+				pPos.x += (5-(++FCount))*W;
 				pPos.y -= 2;
 				pPos.z = 199f;
 				clip = FAni.GetClip(SHOW);

@@ -867,7 +867,7 @@ public class GameControl : MonoBehaviour
 
         // Levels 0 to 9 read stage data, level 10 is the boss stage, and any other value, such as
         // the -1 set in SetGameLv for non-stage modes, is the timed mode.
-        if (FGameLv >= 0 && FGameLv < 10)
+        if (FGameLv >= 0 && FGameLv < GameData.STAGE_NUMBER)
         {
             // This builds a bit mask of usable ground positions. For example, PosKind 3 gives 2^3
             // - 1 = 7, which is bits 0 to 2, so positions 0, 1 and 2 are usable.
@@ -899,7 +899,7 @@ public class GameControl : MonoBehaviour
             SetMonsterNum(0, FStageData.MonsterNum);
             SetScoreNum(FGameScore);
         }
-        else if(FGameLv == 10)
+        else if(FGameLv == GameData.STAGE_NUMBER)
         {
             if(FGameSeason == 5)
             {
@@ -1155,7 +1155,7 @@ public class GameControl : MonoBehaviour
 
                 case 1:
                     //Boss出來之前題目號碼永遠都是'1'
-                    if (FGameLv == 10)
+                    if (FGameLv == GameData.STAGE_NUMBER)
                     {
                         mNum.SetNumber(1);
                     }
@@ -1166,7 +1166,7 @@ public class GameControl : MonoBehaviour
                     break;
 
                 case 2:
-                    if (FGameLv == 10)
+                    if (FGameLv == GameData.STAGE_NUMBER)
                     {
                         mNum.gameObject.active = true;
                         mNum.SetNumber(0);
@@ -1344,7 +1344,7 @@ public class GameControl : MonoBehaviour
             FHeroBtn.SetActiveRecursively(true);
         }
 
-        if (FGameLv != 10)
+        if (FGameLv != GameData.STAGE_NUMBER)
         {
             GameManager.Instance().SetMusic(GameData.StageMusicNameAy[GameInfo.Instance().GetSelSeason()]);
         }
@@ -1498,7 +1498,7 @@ public class GameControl : MonoBehaviour
         TouchEvent();
         
         //普通遊戲
-        if (FGameLv != 10)
+        if (FGameLv != GameData.STAGE_NUMBER)
         {
             if(FGameNowMonster < FGameMaxMonster)
             {
@@ -1819,12 +1819,12 @@ public class GameControl : MonoBehaviour
         FDragonBtn.transform.parent = this.transform;
         if(GameInfo.Instance().Version == 1)
         {
-            FDragonBtn.gameObject.transform.position = new Vector3(3.5f , 1.65f, 205);
+            FDragonBtn.gameObject.transform.position = new Vector3(3.5f , 1.65f, GameData.GAME_Z);
             FDragonBtn.gameObject.transform.localScale = new Vector3(0.82f, 0.82f, 0.82f);
         }
         else if(GameInfo.Instance().Version == 2)
         {
-            FDragonBtn.gameObject.transform.position = new Vector3(3.54f , 2.4f, 205);
+            FDragonBtn.gameObject.transform.position = new Vector3(3.54f , 2.4f, GameData.GAME_Z);
         }
 
         vUIButton = FDragonBtn.gameObject.transform.gameObject.GetComponent<UIButton>();
@@ -2054,7 +2054,7 @@ public class GameControl : MonoBehaviour
         FIsHaveMonsterAy[pKind] = false;
 
         //BOSS遊戲場景，而且不是BOSS
-        if ((FGameLv == 10) && (!pIsBoss))
+        if ((FGameLv == GameData.STAGE_NUMBER) && (!pIsBoss))
         {
             // On the boss stage, helper monsters are tracked in FBossMonsNow rather than
             // FGameNowMonster, so killing a helper does not look like the boss falling.
@@ -2071,7 +2071,7 @@ public class GameControl : MonoBehaviour
         }
 
         //如果不是BOSS遊戲場景
-        if ((FGameLv != 10) || ((FGameLv == 10) && (pIsBoss)))
+        if ((FGameLv != GameData.STAGE_NUMBER) || ((FGameLv == GameData.STAGE_NUMBER) && (pIsBoss)))
         {
             FGameDelMonster++;
             if(FGameKind == GameData.GameKind.Stage)
@@ -2080,7 +2080,7 @@ public class GameControl : MonoBehaviour
             }
         }
 
-        if (FGameLv != 10)
+        if (FGameLv != GameData.STAGE_NUMBER)
         {
             AddScore(1, pScore, pPos);
         }
@@ -2092,7 +2092,7 @@ public class GameControl : MonoBehaviour
         // Fly kind 1 is never counted in the live totals, so it does not block further fly spawns.
         if (pKind != 1)
         {
-            if (FGameLv == 10)
+            if (FGameLv == GameData.STAGE_NUMBER)
             {
                 if (FGameSeason != 5)
                 {
@@ -2113,7 +2113,7 @@ public class GameControl : MonoBehaviour
         }
 
         //如果不是BOSS遊戲場景
-        if (FGameLv != 10)
+        if (FGameLv != GameData.STAGE_NUMBER)
         {
             AddScore(1, pScore, pPos);
         }
@@ -2249,7 +2249,7 @@ public class GameControl : MonoBehaviour
                         {
                             vNum += vMons.Data.Score * vValue;
                         }
-                        else if(FGameLv != 10)
+                        else if(FGameLv != GameData.STAGE_NUMBER)
                         {
                         	vNum += vMons.Data.Score;
                         }
@@ -2269,7 +2269,7 @@ public class GameControl : MonoBehaviour
                 {                    
                     if(vFly.GetStatus() != GameData.ActStatus.DEATH)
                     {
-                        if(FGameLv != 10)
+                        if(FGameLv != GameData.STAGE_NUMBER)
                         {
                             vNum += vFly.Data.Score;
                         }
@@ -2316,7 +2316,7 @@ public class GameControl : MonoBehaviour
                 {
                     if(vFly.GetStatus() != GameData.ActStatus.DEATH)
                     {
-                        if(FGameLv != 10)
+                        if(FGameLv != GameData.STAGE_NUMBER)
                         {
                             vNum += vFly.Data.Score;
                         }

@@ -312,7 +312,7 @@ public class SelSeason : MonoBehaviour
 		int fStageN = CheckStage((UIButton)pObj);
 
 		//資料存取
-		FData = GameInfo.Instance().Stage.StageDataAy[FSelSeasonNum*10 + fStageN];
+		FData = GameInfo.Instance().Stage.StageDataAy[FSelSeasonNum*GameData.STAGE_NUMBER + fStageN];
 
 		// In test mode, locked stages can also be picked.
 		if(!GameInfo.Instance().FTestGame)
@@ -461,8 +461,8 @@ public class SelSeason : MonoBehaviour
 		for (int fI=0; fI<FStageNameAy.Length; fI++)
 		{
 			//存取該關數據
-			FData = GameInfo.Instance().Stage.StageDataAy[fI+FSelSeasonNum*10];
-			FInfo = GameInfo.Instance().Stage.StageInfoAy[fI+FSelSeasonNum*10];
+			FData = GameInfo.Instance().Stage.StageDataAy[fI+FSelSeasonNum*GameData.STAGE_NUMBER];
+			FInfo = GameInfo.Instance().Stage.StageInfoAy[fI+FSelSeasonNum*GameData.STAGE_NUMBER];
 
 			fLock = FStageAy[fI].transform.Find("StageSelect_Lock").gameObject;
 			

@@ -20,7 +20,7 @@ public class StageAddMonster : MonoBehaviour
 	void Start ()
 	{
 		// Moves the confirm button onto its own layer, separate from the item panel's layer 20.
-		transform.Find("btn_yes").gameObject.layer = 19;
+		transform.Find("btn_yes").gameObject.layer = GameData.Layer.Layer19;
 	}
 	
 	//---------------------------------------------------------

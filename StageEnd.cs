@@ -321,11 +321,11 @@ public class StageEnd : MonoBehaviour
         FHomeBtn = transform.Find("btn_home").gameObject;
         // Layer 19 matches the camera mask that SetEnd applies, so the buttons render while this
         // screen is up.
-        FHomeBtn.layer = 19;
+        FHomeBtn.layer = GameData.Layer.Layer19;
         FRetryBtn = transform.Find("btn_retry").gameObject;
-        FRetryBtn.layer = 19;
+        FRetryBtn.layer = GameData.Layer.Layer19;
         FNextBtn = transform.Find("btn_next").gameObject;
-        FNextBtn.layer = 19;
+        FNextBtn.layer = GameData.Layer.Layer19;
     }
 
     private void Update()

@@ -123,7 +123,7 @@ public class StageInvest : MonoBehaviour
 				}
 				// Crop icon frames: 2 means empty life, 0 means full life (CROP_MAXLIFE), 1 means
 				// anything in between.
-				if (tNum < 6) {
+				if (tNum < GameData.CROP_NUMBER) {
 					if (FLifeAy [tNum] == 0) {
 						FInvestPicAy [tNum].PlayAnim (2);
 					} else if (FLifeAy [tNum] == GameData.CROP_MAXLIFE) {
@@ -140,7 +140,7 @@ public class StageInvest : MonoBehaviour
 			// unlocked.
 			if(tNum > 5)
 			{
-				if(GameInfo.Instance().GetIsSkill (tNum - 6) == false)
+				if(GameInfo.Instance().GetIsSkill (tNum - GameData.CROP_NUMBER) == false)
 				{
 					return;
 				}
@@ -165,7 +165,7 @@ public class StageInvest : MonoBehaviour
 				FDragonNum += 1;
 				FInvestNumAy [tNum].PlayAnim (FDragonNum);
 			}
-			if (tNum < 6) 
+			if (tNum < GameData.CROP_NUMBER) 
 			{
 				if (FLifeAy [tNum] == 0) 
 				{
@@ -319,13 +319,13 @@ public class StageInvest : MonoBehaviour
 
 	private void Start()
 	{
-        transform.Find("btn_home").gameObject.layer = 19;
-        transform.Find("btn_next").gameObject.layer = 19;
-        transform.Find("btn_Store").gameObject.layer = 19;
+        transform.Find("btn_home").gameObject.layer = GameData.Layer.Layer19;
+        transform.Find("btn_next").gameObject.layer = GameData.Layer.Layer19;
+        transform.Find("btn_Store").gameObject.layer = GameData.Layer.Layer19;
 
 		for (int i = 0; i < FInvestObjAy.Length; i++)
 		{
-			FInvestObjAy[i].layer = 19;
+			FInvestObjAy[i].layer = GameData.Layer.Layer19;
 			FInvestObjAy[i].transform.Find("SS_UI_Num/SS_UI_NUM_02").GetComponent<PackedSprite>().PlayAnim(GameData.MaxPointNum[i]);
 			// Slots 9 and 10 show a fixed two-digit cost, 02 and 01; the other slots show a single
 			// digit taken from SpendPointNum.
@@ -418,7 +418,7 @@ public class StageInvest : MonoBehaviour
 
 		for (int i = 0; i < FInvestObjAy.Length; i++) 
 		{
-			if (i < 6)
+			if (i < GameData.CROP_NUMBER)
 			{
 				if (FLifeAy [i] == 0)
 				{
@@ -435,7 +435,7 @@ public class StageInvest : MonoBehaviour
 			}
 			else
 			{
-				if(GameInfo.Instance().GetIsSkill (i - 6) == true)
+				if(GameInfo.Instance().GetIsSkill (i - GameData.CROP_NUMBER) == true)
 				{
 					FInvestPicAy [i].PlayAnim (1);
 				}

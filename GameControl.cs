@@ -1123,8 +1123,7 @@ public class GameControl : MonoBehaviour
     {
         int vSea = GameInfo.Instance().GetSelSeason();
         int vStage = GameInfo.Instance().GetSelStage();
-        // The stage info key combines season and stage. For example, season 2 with STAGE_NUMBER 11
-        // and stage 3 gives 25.
+        // The stage info key combines season and stage. For example, season 2 and stage 3 give 23.
         int vCode = (vSea * GameData.STAGE_NUMBER) + vStage;
 
         GameInfo.Instance().Stage.SaveStageData(vSea, vStage, FGameScore, (int)Mathf.Round(FGameTime));
@@ -1976,7 +1975,7 @@ public class GameControl : MonoBehaviour
         if((pKind < GameData.CROP_NUMBER) && (FGameKind == GameData.GameKind.Stage))
         {
             // FFarmLife is moved by the difference between the old and new life. For example, a
-            // crop at 5 set to 3 lowers it by 2.
+            // crop at 3 set to 1 lowers it by 2.
             FFarmLife -= (FGameLifeAy[pKind] - pLife);
             if(pLife > FGameLifeAy[pKind])
             {
@@ -2183,8 +2182,8 @@ public class GameControl : MonoBehaviour
                     }
                     else
                     {
-                        // DEATH is set only once, so the crop's death handling, which presumably
-                        // calls DelCrop, does not run twice.
+                        // DEATH is set only once, so the crop's death handling, which calls DelCrop,
+                        // does not run twice.
                         if(mCrop.GetStatus() != GameData.ActStatus.DEATH)
                         {
                             mCrop.SetActStatus(GameData.ActStatus.DEATH);

@@ -1766,7 +1766,7 @@ public class GameControl : MonoBehaviour
 
         FHeroBtn = (GameObject)Instantiate(HeroBtnPrefab);
         FHeroBtn.transform.parent = this.transform;
-        vUIButton = FHeroBtn.transform.Find("btn_hero").gameObject.transform.GetComponent<UIButton>();
+        vUIButton = FHeroBtn.transform.Find("btn_hero").GetComponent<UIButton>();
         vUIButton.scriptWithMethodToInvoke = this;
         vUIButton.methodToInvoke = "ClickHeroBtn";
 
@@ -1818,15 +1818,15 @@ public class GameControl : MonoBehaviour
         FDragonBtn.transform.parent = this.transform;
         if(GameInfo.Instance().Version == 1)
         {
-            FDragonBtn.gameObject.transform.position = new Vector3(3.5f , 1.65f, GameData.GAME_Z);
-            FDragonBtn.gameObject.transform.localScale = new Vector3(0.82f, 0.82f, 0.82f);
+            FDragonBtn.transform.position = new Vector3(3.5f , 1.65f, GameData.GAME_Z);
+            FDragonBtn.transform.localScale = new Vector3(0.82f, 0.82f, 0.82f);
         }
         else if(GameInfo.Instance().Version == 2)
         {
-            FDragonBtn.gameObject.transform.position = new Vector3(3.54f , 2.4f, GameData.GAME_Z);
+            FDragonBtn.transform.position = new Vector3(3.54f , 2.4f, GameData.GAME_Z);
         }
 
-        vUIButton = FDragonBtn.gameObject.transform.gameObject.GetComponent<UIButton>();
+        vUIButton = FDragonBtn.GetComponent<UIButton>();
         vUIButton.scriptWithMethodToInvoke = this;
         vUIButton.methodToInvoke = "ClickDragonBtn";
         FDragon = Resources.Load("1.Prefabs/Scenes/Obj/NewYear/Dragon", typeof(GameObject)) as GameObject; 
@@ -2518,18 +2518,18 @@ public class GameControl : MonoBehaviour
     public void SetBossFlow()
     {
         FWaterFlow.SetActiveRecursively(true);
-        FWaterFlow.gameObject.transform.Find("CNY_flow").GetComponent<Animation>().Play();
+        FWaterFlow.transform.Find("CNY_flow").GetComponent<Animation>().Play();
         for(int i = 0; i < FNYBubbleNameAy.Length; i++)
         {
             // Bubble i is tied to crop slot i. Bubbles are shown only over crops that still have
             // life.
             if(FGameLifeAy[i] > 0)
             {
-                FWaterFlow.gameObject.transform.Find(FNYBubbleNameAy[i]).GetComponent<Animation>().Play();
+                FWaterFlow.transform.Find(FNYBubbleNameAy[i]).GetComponent<Animation>().Play();
             }
             else
             {
-                FWaterFlow.gameObject.transform.Find(FNYBubbleNameAy[i]).gameObject.SetActiveRecursively(false);
+                FWaterFlow.transform.Find(FNYBubbleNameAy[i]).gameObject.SetActiveRecursively(false);
             }
         }
     }

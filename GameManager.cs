@@ -1637,7 +1637,7 @@ public class GameManager : MonoBehaviour
                 if(FUIStatus == GameData.GameUIStatus.StagePlay)
                 {
                     GameControl.Instance().DelAllGameObject();
-                    FStagePlayUI.gameObject.SetActiveRecursively(false);
+                    FStagePlayUI.SetActiveRecursively(false);
                     LoadLoading();                    
                 }
                 else
@@ -1651,7 +1651,7 @@ public class GameManager : MonoBehaviour
                 if(FUIStatus == GameData.GameUIStatus.StagePlay)
                 {
                     GameControl.Instance().DelAllGameObject();
-                    FStagePlayUI.gameObject.SetActiveRecursively(false);
+                    FStagePlayUI.SetActiveRecursively(false);
                     LoadLoading(); 
                 }
                 else
@@ -1665,7 +1665,7 @@ public class GameManager : MonoBehaviour
                 if(FUIStatus == GameData.GameUIStatus.StagePlay)
                 {
                     GameChallenge.Instance().DelAllGameObject();
-                    FStageChallenge.gameObject.SetActiveRecursively(false);
+                    FStageChallenge.SetActiveRecursively(false);
                     LoadLoading(); 
                 }
                 else
@@ -1678,7 +1678,7 @@ public class GameManager : MonoBehaviour
                 if(FUIStatus == GameData.GameUIStatus.StagePlay)
                 {
                     GameChallenge.Instance().DelAllGameObject();
-                    FStageChallenge.gameObject.SetActiveRecursively(false);
+                    FStageChallenge.SetActiveRecursively(false);
                     LoadLoading();
                 }
                 else
@@ -1692,7 +1692,7 @@ public class GameManager : MonoBehaviour
                 if(FUIStatus == GameData.GameUIStatus.StagePlay)
                 {
                     GameChallenge.Instance().DelAllGameObject();
-                    FStageChallenge.gameObject.SetActiveRecursively(false);
+                    FStageChallenge.SetActiveRecursively(false);
                     LoadLoading(); 
                 }
                 else
@@ -1705,7 +1705,7 @@ public class GameManager : MonoBehaviour
                 if(FUIStatus == GameData.GameUIStatus.StagePlay)
                 {
                     GameChallenge.Instance().DelAllGameObject();
-                    FStageChallenge.gameObject.SetActiveRecursively(false);
+                    FStageChallenge.SetActiveRecursively(false);
                     LoadLoading();
                 }
                 else

@@ -626,15 +626,15 @@ public class Monster : MonoBehaviour {
 		switch (pKind) {
 		case 0:
 			FSC.radius = 0.4F;
-			FSkillPos = transform.Find("Umbrella").gameObject.transform.position;
+			FSkillPos = transform.Find("Umbrella").position;
 			FSkillPos.z = transform.position.z  - 0.1F;
-			transform.Find("Umbrella").gameObject.transform.position = FSkillPos;
+			transform.Find("Umbrella").position = FSkillPos;
 			break;
 		case 1:
 			FSC.center = new Vector2(0, -0.05f);
-			FSkillPos = transform.Find("Umbrella").gameObject.transform.position;
+			FSkillPos = transform.Find("Umbrella").position;
 			FSkillPos.z = transform.position.z  - 0.1F;
-			transform.Find("Umbrella").gameObject.transform.position = FSkillPos;
+			transform.Find("Umbrella").position = FSkillPos;
 			FSC.radius = 0.4F;
 			break;
 		case 2:

@@ -182,7 +182,7 @@ public class SelSeason : MonoBehaviour
 		//搜尋物件
 		for (int fI=0; fI<FSeasonPicAy.Length; fI++)
 		{
-			FSeasonPicAy[fI] = GameObject.Find(FPicNameAy[fI]).gameObject;
+			FSeasonPicAy[fI] = GameObject.Find(FPicNameAy[fI]);
 
 			//設定分數()
 			FSeasonPicAy[fI].transform.Find("SS_UI").transform.Find("SS_UI_Num_03").GetComponent<PackedSprite>().PlayAnim(3);
@@ -190,7 +190,7 @@ public class SelSeason : MonoBehaviour
 		}
 			
 		for (int fI=0; fI<FSeasonObjAy.Length; fI++)
-			FSeasonObjAy[fI] = GameObject.Find(FObjNameAy[fI]).gameObject;
+			FSeasonObjAy[fI] = GameObject.Find(FObjNameAy[fI]);
 	}
 	
 	//進場存取數值

@@ -17,12 +17,12 @@ public class SelStage : MonoBehaviour
 		
 		//取得關卡物件
 		for (int fI=0; fI<FSelSeason.FStageNameAy.Length; fI++)
-			FSelSeason.FStageAy[fI] = GameObject.Find(FSelSeason.FStageNameAy[fI]).gameObject;
+			FSelSeason.FStageAy[fI] = GameObject.Find(FSelSeason.FStageNameAy[fI]);
 		
 		//取得隱藏關卡物件
 		for (int fI=0; fI<FSelSeason.FHideStageNameAy.Length; fI++)
 		{
-			FSelSeason.FHideStageAy[fI] = GameObject.Find(FSelSeason.FHideStageNameAy[fI]).gameObject;
+			FSelSeason.FHideStageAy[fI] = GameObject.Find(FSelSeason.FHideStageNameAy[fI]);
 			// Shows each hidden stage's unlock count as tens and ones digits.
 			FSelSeason.FHideStageAy[fI].transform.Find("StageSelect_Num_D_03").GetComponent<PackedSprite>().PlayAnim((GameData.HIDESTAGE_OPENNUMAY[fI]/10)%10);
 			FSelSeason.FHideStageAy[fI].transform.Find("StageSelect_Num_D_04").GetComponent<PackedSprite>().PlayAnim((GameData.HIDESTAGE_OPENNUMAY[fI])%10);

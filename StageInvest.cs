@@ -295,7 +295,7 @@ public class StageInvest : MonoBehaviour
 		for (int i = 0; i < FInvestObjAy.Length; i++)
 		{
 			// Uses a scene-wide search, so these button names must be unique in the scene.
-			FInvestObjAy[i] = GameObject.Find(FInvestObjNameAy[i]).gameObject;
+			FInvestObjAy[i] = GameObject.Find(FInvestObjNameAy[i]);
 			FInvestBtnAy[i] = FInvestObjAy[i].GetComponent<UIButton>();
 			FInvestBtnAy[i].SetValueChangedDelegate(ClickBtn);
 			FInvestPicAy[i] = FInvestObjAy[i].transform.Find("Stage").GetComponent<PackedSprite>();
